@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+
+namespace SupplamentalCL.Silverlight.Linq
+{
+	public class DelegateEqualityComparer<TItem> : IEqualityComparer<TItem>
+	{
+		System.Func<TItem, TItem, bool> _fncEquals = null;
+		/// <summary>
+		/// Without a hash delegate, GetHashCode of the item is used; a null item then throws
+		/// NullReferenceException.
+		/// </summary>
+		System.Func<TItem, int> _fncGetHash = item => item.GetHashCode();
+
+		public DelegateEqualityComparer(Func<TItem, TItem, bool> a_fncEquals)
+		{
+			if(a_fncEquals == null) throw new ArgumentNullException("a_fncEquals");
+			_fncEquals = a_fncEquals;
+		}
+		/// <summary>
+		/// The hash delegate must agree with the equality delegate: items it calls equal must hash
+		/// the same, or hashed lookups miss them.
+		/// </summary>
+		public DelegateEqualityComparer(Func<TItem, TItem, bool> a_fncEquals, Func<TItem, int> a_fncGetHash)
+		{
+			if(a_fncEquals == null) throw new ArgumentNullException("a_fncEquals");
+			if(a_fncGetHash == null) throw new ArgumentNullException("a_fncGetHash");
+
+			_fncEquals = a_fncEquals;
+			_fncGetHash = a_fncGetHash;
+		}
+		public bool Equals(TItem x, TItem y)
+		{
+			return _fncEquals(x, y);
+		}
+		public int GetHashCode(TItem obj)
+		{
+			return _fncGetHash(obj);
+		}
+	}
+}

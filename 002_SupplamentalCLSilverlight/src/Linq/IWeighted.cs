@@ -1,0 +1,16 @@
+using System.Linq.Expressions;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace SupplamentalCL.Silverlight.Linq
+{
+    public interface IWeighted
+    {
+        /// <summary>
+        /// The relative weight this item carries.
+        /// </summary>
+        double Weight { get; }
+    }
+}

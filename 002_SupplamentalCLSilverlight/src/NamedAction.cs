@@ -1,0 +1,6 @@
+namespace SupplamentalCL.Silverlight {
+	/// <summary>
+	/// This class has no members.
+	/// </summary>
+	public class NamedAction {}
+}
