@@ -26,5 +26,10 @@ namespace IxreDor.Models
 		/// Indicates that the player lost something.
 		/// </summary>
 		Loss,
+
+		/// <summary>
+		/// Indicates news about the player's own progress.
+		/// </summary>
+		PlayerInformation,
 	}
 }

@@ -99,6 +99,17 @@ namespace SupplamentalCL.Silverlight.Collections
             }
         }
 
+        /// <summary>
+        /// Like Contains, a null item is never found.
+        /// </summary>
+        public Int32 IndexOf(TItem a_item)
+        {
+            if (a_item == null)
+                return -1;
+
+            return _items.FindIndex(e => a_item.Equals(e.Target));
+        }
+
         public Boolean Remove(TItem a_item)
         {
             Int32 nIndex = IndexOf(a_item);

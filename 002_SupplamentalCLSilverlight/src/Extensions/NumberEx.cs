@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics.Contracts;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 namespace SupplamentalCL.Silverlight.Extensions
 {

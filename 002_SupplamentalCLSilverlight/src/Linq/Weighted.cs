@@ -79,7 +79,7 @@ namespace SupplamentalCL.Silverlight.Linq {
 		/// <param name="a_random">Random number generator to use.</param>
 		/// <param name="a_valuesAndWeights">Value weight copmlex value, eg. Foo,0.2,Bar,0.25,Biz,0.55.</param>
 		/// <returns>Weighted return value.</returns>
-		public static TValue PickWeighted<TValue>(Random a_random, params object[] a_valuesAndWeights) {
+		public static TValue PickWeighted<TValue>(this Random a_random, params object[] a_valuesAndWeights) {
 			List<Weighted<TValue>> values = new List<Weighted<TValue>>();
 			int i=0;
 			while(i<a_valuesAndWeights.Length) {

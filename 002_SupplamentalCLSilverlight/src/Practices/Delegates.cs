@@ -11,5 +11,5 @@ namespace SupplamentalCL.Silverlight.Practices
     /// </summary>
     /// <param name="a_frame">The callback (bubbling action) context frame</param>
     /// <param name="a_payload">Payload object if desired</param>
-    public delegate void CallbackAction<in TPayload>(CallbackFrame<TPayload> a_frame, TPayload a_payload);
+    public delegate void CallbackAction<TPayload>(CallbackFrame<TPayload> a_frame, TPayload a_payload);
 }

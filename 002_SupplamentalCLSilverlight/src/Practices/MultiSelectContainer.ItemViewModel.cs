@@ -123,12 +123,6 @@ namespace SupplamentalCL.Silverlight.Practices
         }
     }
 
-    /// <summary>ItemCommandExecuted event handler delegate.</summary>
-    /// <typeparam name="TItem">Item type.</typeparam>
-    /// <param name="a_sender">Sender.</param>
-    /// <param name="a_eventArgs">EventArgs.</param>
-    public delegate void ItemCommandExecutedEventHandler<TItem>(Object a_sender, ItemCommandExecutedEventArgs<TItem> a_eventArgs);
-
     /// <summary>EventArgs class for the ItemCommandExecuted event.</summary>
     /// <typeparam name="TItem">Item type.</typeparam>
     public class ItemCommandExecutedEventArgs<TItem> : EventArgs

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using SupplamentalCL.Silverlight.Practices;
-using System.Windows.Resources;
 using SupplamentalCL.Utilities;
 
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Threading;
 using IxreDor.Models.Characters;
-using IxreDor.Models.Items.Creation;
 using IxreDor.Models.Rooms;
 using IxreDor.Models.Rooms.Builders;
 using IxreDor.Models.Common;

@@ -13,7 +13,6 @@ using SilverlightShadowCasting;
 
 using IxreDor.Models.Maps;
 using IxreDor.Models.Tiles;
-using IxreDor.Models.Items.Containers;
 using IxreDor.Models.Items;
 using IxreDor.Models.Characters;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Windows.Media.Effects;
 using IxreDor.Models.Characters;
 using IxreDor.Models.GameData;
 using IxreDor.Models.Items;

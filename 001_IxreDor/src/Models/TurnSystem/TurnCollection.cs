@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using SupplamentalCL.Silverlight.Linq;
-using System.Windows.Resources;
 using IxreDor.Models.Items;
 
 namespace IxreDor.Models.TurnSystem

@@ -5,9 +5,7 @@ using IxreDor.Models.GameData;
 using IxreDor.Models.Common;
 using IxreDor.Models.Rooms;
 using IxreDor.Models.Characters;
-using SupplamentalCL.Silverlight.Events;
 using SupplamentalCL.Silverlight.Extensions;
-using System.Windows.Resources;
 using IxreDor.Models.Items;
 using SupplamentalCL.Silverlight.Linq;
 

@@ -65,17 +65,17 @@ namespace IxreDor.Models.Characters.Controllers
                         return;
                     }
 
-                    if (!a_action.GetIsBlockedInDirection(Target, Cardinal.GetNextCW(direction)))
+                    if (!a_action.GetIsBlockedInDirection(Target, Cardinal.GetNextCW(direction, false)))
                     {
                         a_action.ActionType = ControllerActionType.Move;
-                        a_action.ActionDirection = Cardinal.GetNextCW(direction);
+                        a_action.ActionDirection = Cardinal.GetNextCW(direction, false);
                         return;
                     }
 
-                    if (!a_action.GetIsBlockedInDirection(Target, Cardinal.GetNextCCW(direction)))
+                    if (!a_action.GetIsBlockedInDirection(Target, Cardinal.GetNextCCW(direction, false)))
                     {
                         a_action.ActionType = ControllerActionType.Move;
-                        a_action.ActionDirection = Cardinal.GetNextCCW(direction);
+                        a_action.ActionDirection = Cardinal.GetNextCCW(direction, false);
                         return;
                     }
 
@@ -97,7 +97,7 @@ namespace IxreDor.Models.Characters.Controllers
                 }
             
                 // OK, so we know where one is.  Let's run to him as if we can hear him!
-                var pathFinder = new Common.PathFinder(a_action.Room);
+                var pathFinder = new Common.PathFinder(a_action.Room, false);
                 var dir = pathFinder.FindNextDirection(Target, enemySpace);
                 if ((dir != CardinalDirection.None))
                 {

@@ -1,5 +1,4 @@
 using System;
-using IxreDor.Models.Locations;
 using IxreDor.Models.Common;
 
 namespace IxreDor.Models.Items.ItemTypes
