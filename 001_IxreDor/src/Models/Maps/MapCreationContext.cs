@@ -35,7 +35,7 @@ namespace IxreDor.Models.Maps
             this.Name = "Map 0";
             this.Width = 1;
             this.Height = 1;
-            this.IsTopMap = true;
+            this.IsTopMap = false;
         }
 
         public bool TestMode
