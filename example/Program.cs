@@ -3,13 +3,13 @@
 // show. One System.Windows.Input.Key name a line on standard input; the line "Save" does what the
 // start window's Save Player button does.
 using System;
-using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Threading;
 using IxreDor.Models;
 using IxreDor.Models.Characters;
 using IxreDor.Models.Common;
@@ -18,14 +18,18 @@ namespace IxreDor.Example
 {
 	public static class Program
 	{
-		private static readonly ConcurrentQueue<GameMessage> s_messages = new ConcurrentQueue<GameMessage>();
+		private static readonly Queue<GameMessage> s_messages = new Queue<GameMessage>();
+
+		/// <summary>The UI thread's queue: this thread is the UI thread.</summary>
+		private static readonly Dispatcher s_dispatcher = new Dispatcher();
 
 		public static void Main()
 		{
+			SynchronizationContext.SetSynchronizationContext(s_dispatcher);
 			Game game = Game.Current;
 			((INotifyCollectionChanged)game.GameMessages).CollectionChanged += OnGameMessagesChanged;
 			game.Initialize();
-			WaitForPlayer(game);
+			WaitForPlayer();
 			PrintState(game);
 
 			string line;
@@ -44,7 +48,7 @@ namespace IxreDor.Example
 					Key key = (Key)Enum.Parse(typeof(Key), line);
 					if (ChildWindow.OpenWindow != null) ChildWindow.OpenWindow.PressKey(key);
 					else InputManager.Current.Publish(key);
-					WaitForPlayer(game);
+					WaitForPlayer();
 				}
 				else
 				{
@@ -56,14 +60,13 @@ namespace IxreDor.Example
 		}
 
 		/// <summary>
-		/// The beasts take their turns in the background, as on Silverlight; a person waits for them
-		/// before the next key, and so does this host (at most two seconds).
+		/// The beasts decide their turns in the background and finish them on the UI thread, as on
+		/// Silverlight; a person waits for them before the next key, and so does this host (at most
+		/// two seconds).
 		/// </summary>
-		private static void WaitForPlayer(Game a_game)
+		private static void WaitForPlayer()
 		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while (!a_game.Player.Controller.HasTurn && !a_game.Player.IsDead && ChildWindow.OpenWindow == null && watch.ElapsedMilliseconds < 2000)
-				Thread.Sleep(5);
+			s_dispatcher.RunUntilIdle(2000);
 		}
 
 		private static void OnGameMessagesChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -73,9 +76,11 @@ namespace IxreDor.Example
 
 		private static void PrintState(Game a_game)
 		{
-			GameMessage message;
-			while (s_messages.TryDequeue(out message))
+			while (s_messages.Count > 0)
+			{
+				GameMessage message = s_messages.Dequeue();
 				Console.WriteLine("  [{0}] {1}", message.Type, message.Text);
+			}
 
 			Player player = a_game.Player;
 			var room = a_game.CurrentRoom;
