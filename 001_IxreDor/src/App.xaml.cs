@@ -37,6 +37,7 @@ namespace IxreDor
             Game GameObject = Game.Current;
             GameObject.Initialize();
 
+            _startWindow.DataContext = GameObject.Player;
             _startWindow.Show();
 
             // Subscribing before the first call means Escape reopens the same start window that

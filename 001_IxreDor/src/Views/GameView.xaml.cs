@@ -8,15 +8,12 @@ using IxreDor.Models;
 using IxreDor.Models.Common;
 using IxreDor.Models.GameData;
 using IxreDor.Models.Items;
-using IxreDor.Models.Levels;
 using IxreDor.Models.Rooms;
 using IxreDor.Models.Tiles;
-using SupplamentalCL.Silverlight.Events;
 using SupplamentalCL.Silverlight.Extensions;
 using IxreDor.Models.Characters;
 using IxreDor.Views.Windows;
 using IxreDor.Models.Graphics;
-using IxreDor.Models.Abilities;
 
 namespace IxreDor.Views
 {

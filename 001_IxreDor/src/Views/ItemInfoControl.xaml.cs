@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using IxreDor.Models.Items;
-using SupplamentalCL.Silverlight.Events;
 using SupplamentalCL.Silverlight.Extensions;
 using SupplamentalCL.Silverlight.Helpers;
 

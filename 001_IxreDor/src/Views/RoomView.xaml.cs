@@ -297,11 +297,9 @@ namespace IxreDor.Views
         /// <param name="a_removedItems">The items that were removed</param>
         private void OnItemsRemoved(IEnumerable<Item> a_removedItems)
         {
-            // Item views are matched on DataContext, not on the Item property used when the view
-            // is created. Removal therefore depends on ItemView setting its DataContext to its
-            // item.
+            // Item views are matched by the Item they were built with, as character views are.
             List<ItemView> removingViews = _itemViews
-                .Join(a_removedItems, itemView => itemView.DataContext, removeItem => removeItem, (itemView, removeItem) => itemView)
+                .Join(a_removedItems, itemView => itemView.Item, removeItem => removeItem, (itemView, removeItem) => itemView)
                 .ToList();
 
             foreach (ItemView itemView in removingViews)

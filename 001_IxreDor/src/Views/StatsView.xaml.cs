@@ -47,6 +47,9 @@ namespace IxreDor.Views
 			// Binds the inner root rather than the control itself, so a DataContext set on this
 			// control from outside keeps working for its own Stats binding.
 			this._layoutRoot.DataContext = this.Stats;
+			if (this.Stats == null) return;
+			this.Stats.HealthPoints.StatChanged += OnHealthPointsChanged;
+			OnHealthPointsChanged(this.Stats.HealthPoints, EventArgs.Empty);
 		}
 
 		/// <summary>
