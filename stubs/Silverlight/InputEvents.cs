@@ -6,11 +6,9 @@ namespace System.Windows.Input
 		public KeyEventArgs(Key a_key) { Key = a_key; }
 
 		public Key Key { get; private set; }
-		public bool Handled { get; set; }
 	}
 
 	public class MouseButtonEventArgs : RoutedEventArgs
 	{
-		public bool Handled { get; set; }
 	}
 }
