@@ -62,9 +62,9 @@ namespace IxreDor.Tests
 				"#####");
 			var player = Play.Player;
 
-			Play.Press(Key.Right);
-			Assert.Equal(3, player.PositionX);
 			Play.Press(Key.D);
+			Assert.Equal(3, player.PositionX);
+			Play.Press(Key.Right);
 			Assert.Equal(3, player.PositionX);
 			Assert.True(player.Controller.HasTurn);
 
