@@ -273,8 +273,6 @@ namespace IxreDor.Models
 
 		public void JumpPlayer(MapLocation a_location)
 		{
-			// The jump ends the player's turn; the new room's turns hand it back.
-			Player.Controller.HasTurn = false;
 			CurrentMap = a_location.Map;
 			SetCurrentRoom(a_location.Room);
 			Player.SetPosition(a_location);
