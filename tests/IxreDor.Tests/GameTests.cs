@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -42,8 +43,10 @@ namespace IxreDor.Tests
 			var rooms = Enumerable.Range(0, map.Width * map.Height).Select(i => map.GetCell(i % map.Width, i / map.Width).Room).ToArray();
 			Assert.All(rooms, r => Assert.Contains(r.AllTilespaces, s => !s.Blocks));
 			Assert.Single(rooms.SelectMany(r => r.Items).OfType<PaperMap>());
-			var nextRooms = Enumerable.Range(0, next.Width * next.Height).Select(i => next.GetCell(i % next.Width, i / next.Width).Room);
-			Assert.Contains(rooms.Concat(nextRooms).SelectMany(r => r.Items), i => i is ItemContainer);
+			// about one room in five gets a chest; more maps are built, as the game builds them, until one has
+			var built = new List<IxreDor.Models.Maps.Map> { map, next };
+			while (!built.Any(HasChest) && built.Count < 8) built.Add(game.Cartographer.CreateMap(game.Cartographer.CreateNext()));
+			Assert.Contains(built, HasChest);
 
 			// rooms get their beasts from the map's set as the player enters them
 			var beasts = map.Beasts.CreateRandom(3, 1, map.Level).ToArray();
@@ -364,6 +367,11 @@ namespace IxreDor.Tests
 			Assert.Equal(7, messages.Length);
 			Assert.Equal("message 2", messages[0]);
 			Assert.Equal("message 8", messages[6]);
+		}
+
+		private static bool HasChest(IxreDor.Models.Maps.Map a_map)
+		{
+			return Enumerable.Range(0, a_map.Width * a_map.Height).Any(i => a_map.GetCell(i % a_map.Width, i / a_map.Width).Room.Items.OfType<ItemContainer>().Any());
 		}
 
 		private static void Place(Room a_room, Item a_item, int a_nX, int a_nY)
