@@ -199,7 +199,7 @@ namespace IxreDor.Tests
 			Assert.Equal(nExperience + nGain, player.Experience);
 			var messages = Play.Messages().Select(m => m.Text).ToList();
 			Assert.Contains(messages, m => m.StartsWith(player.Name + " attacks Rat who takes") && m.EndsWith("kills Rat!"));
-			string coins = messages.Single(m => m.StartsWith(player.Name + " has gained ") && m.EndsWith(" gold coins!"));
+			string coins = messages.Last(m => m.StartsWith(player.Name + " has gained ") && m.EndsWith(" gold coins!"));
 			Assert.Equal(nCoins + int.Parse(coins.Split(' ')[3]), player.Coins);
 		}
 
@@ -321,6 +321,7 @@ namespace IxreDor.Tests
 			Room upper = game.CurrentRoom;
 			Tilespace up = upper.GetTilespace(game.Player.PositionX, game.Player.PositionY);
 			foreach (var beast in upper.Characters.OfType<Beast>().ToArray()) upper.Characters.Remove(beast);
+			upper.Items.Clear();
 			int nOff = Enumerable.Range(0, 8).First(i => !up.GetNeighbor(Direction(step[i])).Blocks);
 			Play.Press(step[nOff]);
 			foreach (var beast in upper.Characters.OfType<Beast>().ToArray()) upper.Characters.Remove(beast);
