@@ -92,7 +92,7 @@ namespace IxreDor.Example
 			Console.WriteLine("{0}: position ({1},{2}), health {3}/{4}, level {5}, experience {6}/{7}, coins {8}",
 				player.Name, player.PositionX, player.PositionY, player.HealthPoints.Current, player.HealthPoints.Maximum,
 				player.Level, player.Experience, player.NextLevelExperience, player.Coins);
-			Console.WriteLine("Inventory: {0}", string.Join(", ", player.Inventory.Select(i => i.Name + (player.EquipableItems.Contains(i) && player.IsEquipped((IxreDor.Models.Items.ItemTypes.EquipableItem)i) ? " (equipped)" : ""))));
+			Console.WriteLine("Inventory: {0}", string.Join(", ", player.Inventory.Select(i => i.Name + (i is IxreDor.Models.Items.ItemTypes.EquipableItem && player.IsEquipped((IxreDor.Models.Items.ItemTypes.EquipableItem)i) ? " (equipped)" : ""))));
 			Console.WriteLine("Beasts in the room: {0}", string.Join(", ", room.Characters.OfType<Beast>().Select(b => string.Format("{0} L{1} at ({2},{3}){4}", b.Name, b.Level, b.PositionX, b.PositionY, b.InFieldOfView ? "" : " unseen"))));
 			if (ChildWindow.OpenWindow != null)
 				Console.WriteLine("Chest window open: {0} (Enter takes all, Delete closes)", string.Join(", ", ((IxreDor.Views.Windows.ItemContainerWindow)ChildWindow.OpenWindow).Item.Items.Select(i => i.Name)));

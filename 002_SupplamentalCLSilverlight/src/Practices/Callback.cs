@@ -459,10 +459,7 @@ namespace SupplamentalCL.Silverlight.Practices
         [DebuggerStepThrough]
         private TPayload ApplyFilters(TPayload a_payload)
         {
-            var resultPayload = a_payload;
-            foreach (var filter in this.Filters)
-                resultPayload = filter.Apply(resultPayload);
-            return resultPayload;
+            return Filter.Apply(this.Filters, a_payload);
         }
 
         private Action<TPayload> _simpleCallback = null;
