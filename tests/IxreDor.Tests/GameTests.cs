@@ -5,11 +5,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using IxreDor.Models;
 using IxreDor.Models.Characters;
+using IxreDor.Models.Common;
 using IxreDor.Models.GameData;
 using IxreDor.Models.Items;
 using IxreDor.Models.Items.ItemTypes;
 using IxreDor.Models.Rooms;
 using IxreDor.Models.Tiles;
+using IxreDor.Models.TurnSystem;
 using IxreDor.Views.Windows;
 using SupplamentalCL.Silverlight.Interfaces;
 using Xunit;
@@ -86,6 +88,12 @@ namespace IxreDor.Tests
 			Assert.Equal(1, rat.PositionY);
 			Play.Press(Key.X);
 			Assert.Equal(3, Math.Abs(rat.PositionX - 1) + Math.Abs(rat.PositionY - 3));
+
+			// a key whose only handler has left reaches no one
+			Action<Key> handler = key => { };
+			InputManager.Current.Subscribe(Key.Delete, handler);
+			InputManager.Current.Unsubscribe(Key.Delete, handler);
+			InputManager.Current.Publish(Key.Delete);
 		}
 
 		[Fact]
@@ -279,6 +287,9 @@ namespace IxreDor.Tests
 			Assert.Equal(nSprites + 2, player.PaperDoll.AllSprites.Count());
 			Assert.Same(sword, player.RightHandItem);
 			Assert.Same(mail, player.ChestArmor);
+			var doll = new PaperDoll();
+			doll.PaperDollComponents.Add(sword);
+			Assert.Single(doll.AllSprites);
 			Assert.Equal(nAttack + 2, player.Attack.Minimum);
 			Assert.Equal(nDefend + 2, player.Defend.Minimum);
 
@@ -295,6 +306,9 @@ namespace IxreDor.Tests
 			Assert.Null(player.ChestArmor);
 			Assert.DoesNotContain(mail, player.Inventory);
 			Assert.Equal(nDefend, player.Defend.Minimum);
+
+			RangedStat less = new RangedStat(5, 10) - new RangedStat(1, 10);
+			Assert.Equal(4, less.GetRandom(new Random()));
 		}
 
 		[Fact]

@@ -131,6 +131,8 @@ namespace IxreDor.Tests
 			Assert.True(Play.Tile(TileType.UpStair).IsMapExit);
 			Assert.True(Play.Tile(TileType.DownStair).IsMapExit);
 			Assert.Equal(64, Play.Tile(TileType.Floor).FloorImage.Source.PixelWidth);
+			var unread = new IxreDor.Models.Graphics.Sprite(typeof(Game).Assembly.GetManifestResourceStream("IxreDor.src.Data.Sprites.bone.png"));
+			Assert.Equal(64, unread.Clone().Source.PixelWidth);
 		}
 
 		[Fact]
@@ -193,12 +195,13 @@ namespace IxreDor.Tests
 			Beast fast = game.CharacterCatalog.CreateCharacter<Beast>("goblin");
 			slow.Level = 1;
 			fast.Level = 11;
-			var turns = new TurnCollection<Character> { slow, fast };
+			var turns = new TurnCollection<Character> { slow, null, fast };
 
 			var order = Enumerable.Range(0, 6).Select(i => turns.BeginNextTurn().Name).ToList();
 			Assert.Equal(2, order.Count(n => n == "Rat"));
 			Assert.Equal(4, order.Count(n => n == "Goblin"));
 
+			slow.Controller = null;
 			slow.HealthPoints.Current = 0;
 			Assert.True(slow.IsDead);
 			Assert.All(Enumerable.Range(0, 4).Select(i => turns.BeginNextTurn()), c => Assert.Same(fast, c));

@@ -33,9 +33,8 @@ namespace IxreDor.Models
                 default:
                     break;
             }
-            // Any value not listed, None included, falls back to South, so callers cannot tell "no
-            // direction" apart from North's opposite.
-            return CardinalDirection.South;
+            // Any value not listed, None included, has no opposite.
+            return CardinalDirection.None;
         }
 
         /// <summary>

@@ -274,9 +274,7 @@ namespace IxreDor.Views
         {
             _characterViews.Clear();
             _characterGrid.Children.Clear();
-            // If Characters is null, the OfType/Select chain in OnCharactersAdded is given null
-            // and throws.
-            OnCharactersAdded(Characters);
+            if (Characters != null) OnCharactersAdded(Characters);
         }
 
         /// <summary>
@@ -316,8 +314,7 @@ namespace IxreDor.Views
         {
             _itemViews.Clear();
             _itemGrid.Children.Clear();
-            // If Items is null, the Select in OnItemsAdded is given null and throws.
-            OnItemsAdded(Items);
+            if (Items != null) OnItemsAdded(Items);
         }
 
         #endregion // Private Helpers

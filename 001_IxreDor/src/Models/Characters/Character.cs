@@ -584,8 +584,7 @@ namespace IxreDor.Models.Characters
                 RaisePropertyChanged("Controller");
 
                 // This is the back-reference that lets the controller drive this character.
-                // Assigning null here would throw.
-                _controllerBase.Target = this;
+                if(_controllerBase != null) _controllerBase.Target = this;
 			}
 		}
         #endregion // State

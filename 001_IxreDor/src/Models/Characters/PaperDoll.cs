@@ -60,8 +60,8 @@ namespace IxreDor.Models.Characters
             get
             {
                 List<Sprite> retVal = new List<Sprite>();
-                // add base sprite first
-                retVal.Add(_baseSprite);
+                // add base sprite first, once it has been assigned
+                if (_baseSprite != null) retVal.Add(_baseSprite);
 
                 // Copies the collection so that adding factory components leaves the observable
                 // collection unchanged.

@@ -747,8 +747,8 @@ namespace IxreDor.Models.Characters
             
             // Materialized for the same reason as the armor loop; every equipped weapon loses one
             // point per attack, and a two-handed weapon appears twice in the equipped items, so it
-            // loses two.
-            foreach (var weapon in equippedWeapons.ToArray())
+            // loses two, unless the first point already broke it.
+            foreach (var weapon in equippedWeapons.ToArray().Where(equipped => !equipped.Durability.IsEmpty))
             {
                 weapon.Durability.Current--;
 

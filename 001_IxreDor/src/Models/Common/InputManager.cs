@@ -35,10 +35,12 @@ namespace IxreDor.Models.Common
         }
         public void Unsubscribe( Key a_key, Action<Key> a_handler)
         {
-            // Removing the last handler leaves the key mapped to null rather than removing it from
-            // the dictionary.
+            // Removing the last handler removes the key, so Publish finds no null delegate.
             if (_handlers.ContainsKey(a_key))
+            {
                 _handlers[a_key] -= a_handler;
+                if (_handlers[a_key] == null) _handlers.Remove(a_key);
+            }
         }
         public void Publish(Key a_key)
         {

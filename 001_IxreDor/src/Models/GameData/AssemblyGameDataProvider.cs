@@ -111,8 +111,9 @@ namespace IxreDor.Models.GameData
             string strResourceRoot = match.Groups["directory"].Value;
 
             // Extract game parts
-            Stream stm = a_assembly.GetManifestResourceStream(a_strResourceName);
-            XDocument xdoc = XDocument.Load(stm);
+            XDocument xdoc;
+            using (Stream stm = a_assembly.GetManifestResourceStream(a_strResourceName))
+                xdoc = XDocument.Load(stm);
             string strGroupData = (string)xdoc.Root.Attribute("name");
 
             // Elements() yields only direct children, so nested elements stay inside each

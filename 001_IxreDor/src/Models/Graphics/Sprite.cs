@@ -80,8 +80,8 @@ namespace IxreDor.Models.Graphics
             Sprite clone = new Sprite
                                {
                                    _facing = this._facing,
-                                   _image = _image.Clone(),
-                                   _source = _source.Clone()
+                                   _image = _image == null ? null : _image.Clone(),
+                                   _source = _source == null ? null : _source.Clone()
                                };
 
             return clone;

@@ -157,7 +157,7 @@ namespace IxreDor.Models.Tiles
                 Stream stream = a_gameDataProvider.GetResource((string)image);
                 if (stream == null)
                     continue;
-                Sprite floorImage = new Sprite(a_gameDataProvider.GetResource((string)image));
+                Sprite floorImage = new Sprite(stream);
                 // A floor image without a weight attribute gets weight 1, which means equal odds
                 // with the other unweighted images.
                 XAttribute weightAttribute = image.Attribute("weight");

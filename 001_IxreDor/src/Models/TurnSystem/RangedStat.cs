@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using SupplamentalCL.Silverlight.Practices;
+using IxreDor.Models.Common;
 
 namespace IxreDor.Models.TurnSystem
 {
@@ -72,9 +73,9 @@ namespace IxreDor.Models.TurnSystem
             return a_random.Next( this.Minimum, this.Maximum );
         }
 
-        public int GetRandom() // create a new Random instance and call above method
+        public int GetRandom() // use the game's shared Random and call above method
         {
-            return this.GetRandom( new Random() );
+            return this.GetRandom( Randomizer.Current );
         }
 
         public override string ToString()
@@ -97,10 +98,11 @@ namespace IxreDor.Models.TurnSystem
         }
         public static RangedStat operator-( RangedStat a_first, RangedStat a_second)
         {
-            // Floors keep the result usable: minimum never below 0, maximum never below 1, e.g. (2
-            // to 4) minus (3 to 6) gives 0 to 1.
-            RangedStat result         = new RangedStat( Math.Max( a_first.Minimum - a_second.Minimum, 0 ),
-                                                        Math.Max( a_first.Maximum - a_second.Maximum, 1 ) );
+            // Floors keep the result usable: minimum never below 0, maximum never below 1 nor below
+            // the minimum, e.g. (2 to 4) minus (3 to 6) gives 0 to 1, (5 to 10) minus (1 to 10) 4 to 4.
+            int nMinimum              = Math.Max( a_first.Minimum - a_second.Minimum, 0 );
+            RangedStat result         = new RangedStat( nMinimum,
+                                                        Math.Max( a_first.Maximum - a_second.Maximum, Math.Max( nMinimum, 1 ) ) );
 
             return result;
         }

@@ -73,7 +73,7 @@ namespace IxreDor.Models.TurnSystem
         {
             foreach (TTurnTarget turnTarget in _turnTargets)
             {
-                turnTarget.ResetTurns();
+                if (turnTarget != null) turnTarget.ResetTurns();
             }
         }
 

@@ -56,6 +56,7 @@ namespace IxreDor.Models.Items.ItemTypes
             // Children are deep-cloned through each item's Clone, so the copy does not share child
             // items with the source.
             Items.Exchange(items);
+            Coins = itemContainer.Coins;
         }
 
         public override Item Clone()
