@@ -19,9 +19,9 @@ namespace SupplamentalCL.Silverlight {
 		}
 		public static Regex WildCardToRegex(string a_strWildCardText) {
 			// Escaping first makes every regex metacharacter literal, so only the escaped forms of
-			// * and ? are turned back into wildcards. The pattern is anchored at the start but not
-			// at the end, so "ab*" also matches "abc.txt" and "a?" matches "abc".
-			a_strWildCardText = "^" + Regex.Escape(a_strWildCardText);
+			// * and ? are turned back into wildcards. The pattern is anchored at both ends, so "a?"
+			// matches "ab" but not "abc".
+			a_strWildCardText = "^" + Regex.Escape(a_strWildCardText) + "$";
 			a_strWildCardText = a_strWildCardText.Replace("\\*",".*");
 			a_strWildCardText = a_strWildCardText.Replace("\\?",".");
 			return new Regex(a_strWildCardText);
@@ -105,7 +105,7 @@ namespace SupplamentalCL.Silverlight {
 			else{
 				GroupCollection groups;
 				//check for "star" pattern
-				if(RegexLibrary.Matches(a_strGridLength,@"(?<value>\d*\.?\d+)\*",out groups)) {
+				if(RegexLibrary.Matches(a_strGridLength,@"(?<value>\d*\.?\d*)\*",out groups)) {
 					var value = groups["value"].Value.ToDouble(1.0);
 					return new GridLength(value,GridUnitType.Star);
 				}
@@ -150,12 +150,13 @@ namespace SupplamentalCL.Silverlight {
 		}
 		public static bool PipeStream(Stream a_input,string a_strFileName) {
 			// The file is deleted first because FileMode.CreateNew throws if the file already
-			// exists. If PipeStream throws, the file stream is not closed.
+			// exists. The file stream is closed even if PipeStream throws.
 			File.Delete(a_strFileName);
-			var fileStream = new FileStream(a_strFileName,FileMode.CreateNew,FileAccess.Write,FileShare.None);
-			var result = PipeStream(a_input,fileStream);
-			fileStream.Close();
-			return result;
+			using(var fileStream = new FileStream(a_strFileName,FileMode.CreateNew,FileAccess.Write,FileShare.None)) {
+				var result = PipeStream(a_input,fileStream);
+				fileStream.Close();
+				return result;
+			}
 		}
 		public static string EncodeUri(string a_strUriText) {
 			// Only spaces are encoded. Every other reserved character passes through unchanged.
@@ -232,7 +233,7 @@ namespace SupplamentalCL.Silverlight {
 		}
 		public static void WriteStackTrace(int a_nFramesBack, string a_strFormatString) {
 			if(!Debugger.IsAttached) return;
-			Debug.WriteLine(GetStackTrace(a_nFramesBack,a_strFormatString,2) + "\n");
+			Debug.WriteLine(GetStackTrace(a_nFramesBack,a_strFormatString,1) + "\n");
 		}
 	}
 

@@ -53,9 +53,8 @@ namespace SupplamentalCL.Silverlight {
 			// The cache is only read here and never filled, so every call below rebuilds the
 			// string from the XML.
 			if (_dicCachedStrings.ContainsKey(a_strGroup + "." + a_strName)) return _dicCachedStrings[a_strGroup + "." + a_strName];
-			// With no language loaded, the bare name comes back rather than the default or a
-			// formatted string.
-			if (_languageRoot == null) return a_strName;
+			// With no language loaded, the caller's default comes back unformatted.
+			if (_languageRoot == null) return a_strDefault;
 			
 			if (string.IsNullOrWhiteSpace(a_strGroup)) a_strGroup = "Default";
 			var xNs = _languageRoot.GetDefaultNamespace();
@@ -81,9 +80,10 @@ namespace SupplamentalCL.Silverlight {
 			// A template can reference other resources as "[~Group.Name]" or "[~Name]", the latter
 			// meaning the "Default" group. The loop runs until none are left, because a
 			// substituted value may itself contain references. A resource that refers back to
-			// itself would never finish.
+			// itself would never finish. A "[~" that forms no reference is left as text.
 			while (strTemplate.Contains("[~")) {
 				Regex reg = new Regex(@"\[~(?:(?<Group>\w*)\.)?(?<Name>\w*)\]");
+				if (!reg.IsMatch(strTemplate)) break;
 				strTemplate = reg.Replace(strTemplate, (Match match) => {
 					string strGroup = match.Groups["Group"].Value;
 					string strName = match.Groups["Name"].Value;
@@ -172,9 +172,10 @@ namespace SupplamentalCL.Silverlight {
 				}
 			}
 			
-			// The first file loaded supplies the base tree. Files loaded later are merged into it.
+			// The first file loaded supplies the base tree. Files loaded later are merged into it;
+			// one with no language for this culture adds nothing.
 			if (_languageRoot == null)			_languageRoot = xTargetLanguageRoot;
-			else										MergeLanguageRoot(xTargetLanguageRoot);
+			else if (xTargetLanguageRoot != null)	MergeLanguageRoot(xTargetLanguageRoot);
 			return true;
 		}
 		

@@ -1,17 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using System.Windows;
 using SupplamentalCL.Silverlight;
 using SupplamentalCL.Silverlight.Collections;
 using SupplamentalCL.Silverlight.Extensions;
+using SupplamentalCL.Silverlight.Interfaces;
 using SupplamentalCL.Silverlight.Linq;
 using SupplamentalCL.Silverlight.Practices;
 using SupplamentalCL.Silverlight.Primitives;
 using SupplamentalCL.Silverlight.Utilities;
 using SupplamentalCL.Silverlight.ValueTypes;
+using SupplamentalCL.Silverlight.Web;
 using SupplamentalCL.Utilities;
 using Xunit;
 
@@ -92,8 +96,11 @@ namespace IxreDor.Tests
 			Assert.True(rect.Contains(new Rectangle(11, 21, 2, 2)));
 			Assert.False(rect.Contains(new Rectangle(11, 21, 5, 2)));
 			Assert.True(rect.Overlaps(new Rectangle(12, 18, 5, 4)));
-			Assert.False(rect.Overlaps(new Rectangle(12, 18, 5, 3)));
+			Assert.True(rect.Overlaps(new Rectangle(12, 18, 5, 3)));
+			Assert.False(rect.Overlaps(new Rectangle(12, 17, 5, 3)));
 			Assert.False(rect.Overlaps(new Rectangle(30, 20, 5, 3)));
+			Assert.True(new Rectangle(3, 3, 1, 1).Overlaps(new Rectangle(3, 3, 1, 1)));
+			Assert.True(new RectangleD(0, 0, 10, 10).Contains(9.5, 10));
 
 			var larger = (Rectangle)rect.Inflate(2, 1);
 			Assert.Equal(8, larger.X);
@@ -130,6 +137,11 @@ namespace IxreDor.Tests
 			Assert.Equal(0, copy.GetDictionary("Inventory.9").Count);
 			Assert.Equal(4, copy.GetIntValue("Missing", 4));
 			Assert.Throws<ArgumentException>(() => dict.SetValue("Level", 8));
+
+			// only the written bytes, and a block of blocks is told from plain text
+			Assert.Equal(4, new BitDictionary().ToBytes().Length);
+			Assert.True(new[] { inner, dict }.ToBytes().IsSegmented());
+			Assert.False(System.Text.Encoding.UTF8.GetBytes("Hero, level 7").IsSegmented());
 		}
 
 		[Fact]
@@ -188,6 +200,22 @@ namespace IxreDor.Tests
 			Assert.Equal(new[] { 2 }, payloads);
 			Assert.Throws<ArgumentException>(() => Callback.DoCallback("not a frame", 1));
 
+			// a typed completion passes the filters; a simple callback fires on a completion
+			// without payload; a callback that completes its own frame again fires once
+			var filtered = new CallbackFrame<int>(payloads.Add);
+			filtered.Filters.Add(new AddFilter(1));
+			Callback.DoCallback(filtered, 4);
+			Assert.Equal(new[] { 2, 5 }, payloads);
+			var simple = new CallbackFrame<int>(payloads.Add);
+			Callback.DoCallback(simple);
+			Callback.DoCallback(simple);
+			Assert.Equal(new[] { 2, 5, 0 }, payloads);
+			int nCalls = 0;
+			CallbackFrame again = null;
+			again = new CallbackFrame(() => { if (++nCalls < 5) Callback.DoCallback(again); });
+			Callback.DoCallback(again);
+			Assert.Equal(1, nCalls);
+
 			// filters run in order on the result they are given, as a payload passes them
 			var operation = new AsyncOperation<int>(5, null);
 			operation.Filters.Add(new AddFilter(1));
@@ -241,13 +269,74 @@ namespace IxreDor.Tests
 			Assert.True("GUARD".EqualsNoCase("Guard"));
 			Assert.Matches(Library.WildCardToRegex("Sprites.*.png"), "Sprites.floor.png");
 			Assert.DoesNotMatch(Library.WildCardToRegex("a?c"), "abbc");
+			Assert.DoesNotMatch(Library.WildCardToRegex("*.png"), "floor.png.bak");
+			Assert.Equal(GridUnitType.Star, Library.ParseGridLength("*", GridLength.Auto).GridUnitType);
+			Assert.Equal("", "abc".Mid(3, 2));
+			Assert.Equal("", "abc".Right(0));
+			Assert.Null(((string)null).ToNullableBoolean());
+			Assert.False(new[] { 1, 2, 3 }.HasExactly(2));
+			Assert.Equal("q=a%26b%3Dc%3F", new ArgumentList(new NamedValue("q", "a&b=c?")).ToQueryString());
 
 			Assert.True(22.5.IsBetween(0.0, 22.5));
 			Assert.False(22.5.IsBetween(0.0, 22.5, Inclusivity.FirstOnly));
 			Assert.False((-1.0).IsBetween(0.0, 22.5));
+			Assert.True(22.5.IsBetween(22.5, 0.0, Inclusivity.Both, true));
 
 			var names = new[] { "Rat", "rat", "Bat" }.DistinctBy(s => s.ToLower()).ToArray();
 			Assert.Equal(new[] { "Rat", "Bat" }, names);
+			Assert.Equal(names, new[] { "Rat", "rat", "Bat" }.Distinct(new DelegateEqualityComparer<string>((a, b) => a.EqualsNoCase(b))));
+		}
+
+		private class Choice : ViewModelBase, ISelectable
+		{
+			private bool _bIsSelected;
+			private string _strName = "";
+			public int Relayed;
+			public event EventHandler IsSelectedChanged;
+			public bool IsSelected
+			{
+				get { return _bIsSelected; }
+				set { _bIsSelected = value; IsSelectedChanged(this, EventArgs.Empty); }
+			}
+			public string Name
+			{
+				get { return _strName; }
+				set { _strName = value; RaisePropertyChanged("Name"); }
+			}
+			public void RelayNameOf(INotifyPropertyChanged a_source, object a_value)
+			{
+				RelayPropertyChanges(a_source, "Name", () => Relayed++, a_value);
+			}
+		}
+
+		private class Settings : SettingsCollection
+		{
+			public Settings() : base("IxreDor.Tests.Data.Settings.xml") { }
+		}
+
+		[Fact]
+		public void SelectionsRelaysAndSettingsReportWhatTheyHold()
+		{
+			var first = new Choice();
+			var second = new Choice();
+			var context = new SingleSelectionContext(new ISelectable[] { first, second });
+			Assert.Null(context.SelectedItem);
+			int nChanges = 0;
+			context.SelectionChanged += (s, e) => nChanges++;
+			first.IsSelected = true;
+			second.IsSelected = true;
+			Assert.False(first.IsSelected);
+			Assert.Same(second, context.SelectedItem);
+			Assert.Equal(3, nChanges);
+
+			Assert.False(first.HasInvalidContent);
+			first.RelayNameOf(second, null);
+			second.Name = null;
+			Assert.Equal(1, first.Relayed);
+
+			var settings = (IResourceProvider<string>)new Settings();
+			Assert.Equal("Gray", settings.GetValue("TileSet"));
+			Assert.Equal("none", settings.GetValueOrDefault("Missing", "none"));
 		}
 
 		[Fact]

@@ -50,6 +50,8 @@ namespace SupplamentalCL.Silverlight.Collections
 
             set
             {
+                if (ReferenceEquals(this, Empty))
+                    throw new InvalidOperationException("## ArgumentList.set_Item: Cannot set an argument on ArgumentList.Empty!");
                 if (_dicArguments.ContainsKey(a_strName)) _dicArguments[a_strName] = value;
                 else _dicArguments.Add(a_strName, value);
             }

@@ -52,6 +52,8 @@ namespace SupplamentalCL.Silverlight.Extensions
                 a_timeline.SetValue(StoryboardProperty, storyboard);
             }
 
+            // Stopped first, as above, so a storyboard still running can be retargeted.
+            storyboard.Stop();
             Storyboard.SetTarget(storyboard, a_this);
             Storyboard.SetTargetProperty(storyboard, new PropertyPath(a_strProp));
             storyboard.Begin();

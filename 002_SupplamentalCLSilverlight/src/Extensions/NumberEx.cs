@@ -22,7 +22,7 @@ namespace SupplamentalCL.Silverlight.Extensions
 
         public static bool IsBetween<TComparable>(this TComparable a_this, TComparable a_first, TComparable a_second, Inclusivity a_inclusivity, bool a_bReversible) where TComparable: IComparable
         {
-            if (a_bReversible && a_first.CompareTo(a_second) > 0) return a_this.IsBetween(a_second, a_first, a_inclusivity ^ Inclusivity.Both, false);
+            if (a_bReversible && a_first.CompareTo(a_second) > 0) return a_this.IsBetween(a_second, a_first, a_inclusivity == Inclusivity.FirstOnly || a_inclusivity == Inclusivity.SecondOnly ? a_inclusivity ^ Inclusivity.Both : a_inclusivity, false);
 
             if ((a_inclusivity & Inclusivity.FirstOnly) == Inclusivity.FirstOnly)
             {

@@ -169,13 +169,12 @@ namespace SupplamentalCL.Silverlight {
 		string IResourceProvider<string>.GetValueOrDefault(string a_strName, string a_strDefault, params object[] a_arrParams) {
 			var xResource = this.GetElement(a_strName + Suffix);
 			if (xResource == null)		xResource = this.GetElement(a_strName);
-			// Returns a marker text instead of the given default.
-			if (xResource == null) return "[Not Found: " + a_strName + "]";
+			if (xResource == null) return a_strDefault;
 			return string.Format(xResource.Value, a_arrParams);
 		}
 		
 		string IResourceProvider<string>.GetValue(string a_strName, params object[] a_arrParams) {
-			return ((IResourceProvider<string>)this).GetValueOrDefault(a_strName, "", a_arrParams);
+			return ((IResourceProvider<string>)this).GetValueOrDefault(a_strName, "[Not Found: " + a_strName + "]", a_arrParams);
 		}
 		[Obsolete("Use GetValue instead!")]
 		string IResourceProvider<string>.GetResource(string a_strName, params object[] a_arrParams) {
@@ -196,8 +195,8 @@ namespace SupplamentalCL.Silverlight {
 		}
 		public ISelectable SelectedItem {
 			get {
-				// Throws when no item is selected.
-				return this.Where((item) => item.IsSelected).First();
+				// Null when no item is selected.
+				return this.Where((item) => item.IsSelected).FirstOrDefault();
 			}
 			set {
 				if (!this.Contains(value)) throw new InvalidOperationException("SingleSelectionContext.SelectedItem cannot be set to a ISelectable that it doesn't contain!");
@@ -207,14 +206,16 @@ namespace SupplamentalCL.Silverlight {
 			}
 		}
 		/// <summary>
-		/// Does not call the base method, so this class never raises SelectionChanged.
+		/// Raises SelectionChanged through the base method for every change, the cleared items'
+		/// included, so the last one sees the final selection.
 		/// </summary>
 		protected override void OnIsSelectedChanged(object sender, EventArgs e) {
+			base.OnIsSelectedChanged(sender, e);
 			var selectable = sender as ISelectable;
 			if (selectable == null || !selectable.IsSelected) return;
 			// When an item becomes selected, every other selected item is cleared, which keeps at
-			// most one selected. The cleared items raise their own change events, but those are
-			// ignored because their IsSelected is false.
+			// most one selected. The cleared items raise their own change events, which stop here
+			// because their IsSelected is false.
 			this.Where((item) => item.IsSelected && !object.ReferenceEquals(item, sender)).Do((item) => item.IsSelected = false);
 		}
 	}

@@ -10,7 +10,7 @@ namespace SupplamentalCL.Silverlight.Extensions
 
         public static Boolean EqualsNoCase(this string a_strThis, string a_strOther)
         {
-            return a_strThis.Equals(a_strOther, StringComparison.CurrentCultureIgnoreCase);
+            return string.Equals(a_strThis, a_strOther, StringComparison.CurrentCultureIgnoreCase);
         }
 
         public static String Constrain(this String a_strThis, Int32 a_nLength)
@@ -48,15 +48,15 @@ namespace SupplamentalCL.Silverlight.Extensions
         }
 
         /// <summary>
-        /// A start of zero or less keeps the whole string, and a start past the end yields an empty
-        /// string. The result is then cut to the given length, so "abcdef".Mid(2, 3) gives "cde".
+        /// A start of zero or less keeps the whole string, and a start at or past the end yields an
+        /// empty string. The result is then cut to the given length, so "abcdef".Mid(2, 3) gives "cde".
         /// </summary>
         public static String Mid(this String a_strThis, Int32 a_nStart, Int32 a_nLength)
         {
             string strResult = a_strThis;
             if (a_nStart > 0 && a_nStart < a_strThis.Length)
                 strResult = strResult.Substring(a_nStart);
-            else if (a_nStart > a_strThis.Length)
+            else if (a_nStart >= a_strThis.Length)
                 strResult = "";
             if (strResult.Length > a_nLength)
                 strResult = strResult.Substring(0, a_nLength);
@@ -88,7 +88,7 @@ namespace SupplamentalCL.Silverlight.Extensions
             Int32 nLength = a_strThis.Length - a_nLength;
             if (nLength < 0)
                 strResult = "";
-            else if (nLength < strResult.Length)
+            else if (nLength <= strResult.Length)
                 strResult = strResult.Substring(nLength);
             return strResult;
         }

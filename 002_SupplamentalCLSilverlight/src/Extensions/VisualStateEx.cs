@@ -11,7 +11,7 @@ namespace SupplamentalCL.Silverlight.Extensions
         {
             bool bReturn = VisualStateManager.GoToState(a_control, a_this.Name, a_bUseTransitions );
 
-            Debug.Assert(bReturn, "## VisualStateEx.Goto: Failed to go to '{0}' visual state!", "", a_this.Name);
+            Debug.Assert(bReturn, string.Format("## VisualStateEx.Goto: Failed to go to '{0}' visual state!", a_this.Name));
 
             return bReturn;
         }

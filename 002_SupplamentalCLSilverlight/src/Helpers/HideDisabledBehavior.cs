@@ -39,6 +39,8 @@ using System.Windows.Interactivity;
                 typeof(ICommand),
                 typeof(HideDisabledBehavior),
                 new System.Windows.PropertyMetadata(null, OnCommandPropertyChanged));
+
+        private bool _bLoaded = false;
         #endregion
 
         #region - BaseOverrides -
@@ -68,6 +70,7 @@ using System.Windows.Interactivity;
             // Here we want to remove any events and other property bindings.
             if (this.Command != null)
                 this.Command.CanExecuteChanged -= OnCommandCanExecuteChanged;
+            _bLoaded = false;
 
             base.OnDetaching();
         }
@@ -95,6 +98,7 @@ using System.Windows.Interactivity;
             // Attach up to the command for execute changes
             if (this.Command != null)
                 this.Command.CanExecuteChanged += OnCommandCanExecuteChanged;
+            _bLoaded = true;
         }
 
          /// <summary>
@@ -127,10 +131,16 @@ using System.Windows.Interactivity;
         /// Any binding for instance as the binding of a command to the property fires the
         /// property changed event.
         /// </summary>
-        private void OnCommandChanged()
+        private void OnCommandChanged(ICommand a_oldCommand, ICommand a_newCommand)
         {
-            // On command change is bound, but we don't actually do anything with it unless we need
-            // to stop using the same command as defined by the behaviors.
+            // Before the button has loaded, OnLoaded attaches to whatever command is set by then;
+            // afterwards the attachment moves from the old command to the new one.
+            if (!_bLoaded)
+                return;
+            if (a_oldCommand != null)
+                a_oldCommand.CanExecuteChanged -= OnCommandCanExecuteChanged;
+            if (a_newCommand != null)
+                a_newCommand.CanExecuteChanged += OnCommandCanExecuteChanged;
         }
 
         /// <summary>
@@ -142,7 +152,7 @@ using System.Windows.Interactivity;
             System.Windows.DependencyObject obj,
             System.Windows.DependencyPropertyChangedEventArgs e)
         {
-            (obj as HideDisabledBehavior).OnCommandChanged();
+            (obj as HideDisabledBehavior).OnCommandChanged(e.OldValue as ICommand, e.NewValue as ICommand);
         }
         #endregion
 

@@ -65,7 +65,8 @@ namespace SupplamentalCL.Silverlight.Helpers
             Culture = culture;
             TargetType = targetType;
 
-            if (!(value is TSource)) return GetFallbackConvertResult();
+            // Null passes on to Convert wherever TSource can hold it.
+            if (!(value is TSource) && (value != null || default(TSource) != null)) return GetFallbackConvertResult();
 
             if (!(parameter is TParameter)) parameter = default(TParameter);
 

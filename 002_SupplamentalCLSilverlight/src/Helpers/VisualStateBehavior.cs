@@ -53,11 +53,13 @@ namespace SupplamentalCL.Silverlight.Helpers
 
         #region - Public Methods -
         /// <summary>
-        /// Throws for any other value, including null. Because the DependencyProperty's default is
-        /// null, setting Value to null triggers this throw.
+        /// Throws for any other value. A null Value, or one set before the behavior is attached,
+        /// changes no state; OnAttached applies the value then.
         /// </summary>
         public void OnValueChanged()
         {
+            if (this.AssociatedObject == null || Value == null)
+                return;
             if (Value is bool)
             {
                 if ((bool)Value)
@@ -79,6 +81,12 @@ namespace SupplamentalCL.Silverlight.Helpers
             {
                 throw new InvalidOperationException("## VisualStateBehavior.Value is a not supported type!");
             }
+        }
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            OnValueChanged();
         }
 
         private static void OnValuePropertyChanged(System.Windows.DependencyObject obj, System.Windows.DependencyPropertyChangedEventArgs e)

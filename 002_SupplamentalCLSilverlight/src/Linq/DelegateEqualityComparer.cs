@@ -7,10 +7,10 @@ namespace SupplamentalCL.Silverlight.Linq
 	{
 		System.Func<TItem, TItem, bool> _fncEquals = null;
 		/// <summary>
-		/// Without a hash delegate, GetHashCode of the item is used; a null item then throws
-		/// NullReferenceException.
+		/// Without a hash delegate every item hashes the same, so hashed lookups fall back to the
+		/// equality delegate.
 		/// </summary>
-		System.Func<TItem, int> _fncGetHash = item => item.GetHashCode();
+		System.Func<TItem, int> _fncGetHash = item => 0;
 
 		public DelegateEqualityComparer(Func<TItem, TItem, bool> a_fncEquals)
 		{

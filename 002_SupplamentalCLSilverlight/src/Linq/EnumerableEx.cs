@@ -24,7 +24,7 @@ namespace SupplamentalCL.Silverlight.Linq
                     return true;
             }
 
-            return false;
+            return x >= a_nCount;
         }
 
         public static bool HasMoreThan<TSource>(this IEnumerable<TSource> a_sourceSequence, int a_nCount)
@@ -48,7 +48,7 @@ namespace SupplamentalCL.Silverlight.Linq
             foreach (var itm in a_sourceSequence)
             {
                 ++x;
-                if (x >= a_nCount)
+                if (x > a_nCount)
                 {
                     break;
                 }

@@ -88,8 +88,8 @@ namespace SupplamentalCL.Silverlight.Mathamatics{
 		/// </summary>
 		/// <param name="a_getY">Function that gets Y from X.</param>
 		public DelegateOperation(System.Func<double,double> a_getY) {
-			// A null function becomes the identity. _getX keeps its NaN-returning initial value,
-			// so IsReversable still reports true.
+			// A null function becomes the identity. _getX stays null, so IsReversable reports
+			// false.
 			_getY = a_getY ?? new System.Func<double, double>(x => x);
 		}
 		/// <summary>
@@ -99,17 +99,16 @@ namespace SupplamentalCL.Silverlight.Mathamatics{
 		/// <param name="a_getX">Function that gets X from Y.</param>
 		public DelegateOperation(System.Func<double,double> a_getY,System.Func<double,double> a_getX) {
 			_getY = a_getY ?? new System.Func<double, double>(x => x);
-			_getX = a_getX ?? new System.Func<double, double>(y => double.NaN);
+			_getX = a_getX;
 		}
 
 		public override bool IsReversable {
-			// _getX is never null after construction, so this always returns true. A missing
-			// inverse shows up only as NaN results from GetX.
+			// A missing inverse leaves _getX null; GetX then gives NaN.
 			get { return _getX != null; }
 		}
 
 		public override double GetX(double a_dY) {
-			return _getX(a_dY);
+			return _getX == null ? double.NaN : _getX(a_dY);
 		}
 
 		public override double GetY(double a_dX) {
@@ -117,6 +116,6 @@ namespace SupplamentalCL.Silverlight.Mathamatics{
 		}
 
 		private System.Func<double,double> _getY = new System.Func<double,double>(x => x);
-		private System.Func<double,double> _getX = new System.Func<double,double>(y => double.NaN);
+		private System.Func<double,double> _getX = null;
 	}
 }

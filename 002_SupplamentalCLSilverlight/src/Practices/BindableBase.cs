@@ -150,9 +150,8 @@ namespace SupplamentalCL.Silverlight.Practices
         [Browsable(false)]
         public bool HasInvalidContent
         {
-            // Note the value is true when Error is null, empty or whitespace, i.e. when no
-            // property reports an error.
-            get { return String.IsNullOrWhiteSpace(this.Error); }
+            // True when some property reports an error.
+            get { return !String.IsNullOrWhiteSpace(this.Error); }
         }
 
         /// <summary>Get or set property value that determines if validation is on</summary>

@@ -249,15 +249,15 @@ namespace SupplamentalCL.Silverlight.Practices
                 if (_nParallelIndex <= 0)
                 {
                     _nParallelIndex = 0;
+                    // Set before the callback runs, so a callback that completes this frame again
+                    // re-enters under the same lock and returns at once.
+                    _bCalledBack = true;
                     CallbackDelegate();
                     foreach (var child in _childFrames)
                     {
                         if (child != null)
                             child.DoCallback(null);
                     }
-                    // Set after the callback runs, so a callback that completes this frame again
-                    // re-enters under the same lock and fires a second time.
-                    _bCalledBack = true;
                 }
             }
         }
@@ -344,12 +344,14 @@ namespace SupplamentalCL.Silverlight.Practices
         }
 
         /// <summary>
-        /// Uses the payload saved by an earlier completion; filters apply only on this path.
+        /// Uses the payload saved by an earlier completion.
         /// </summary>
         public override void DoCallback()
         {
             lock (l_nParallelIndex)
             {
+                if (_bCalledBack)
+                    return;
                 _nParallelIndex--;
                 if (_bTraceOn)
                 {
@@ -358,13 +360,11 @@ namespace SupplamentalCL.Silverlight.Practices
                 if (_nParallelIndex <= 0)
                 {
                     _nParallelIndex = 0;
+                    _bCalledBack = true;
                     TPayload payload = default(TPayload);
                     if (_payload is TPayload)
                         payload = (TPayload)_payload;
-                    if (_callback != null)
-                    {
-                        _callback(this, this.ApplyFilters(payload));
-                    }
+                    CallbackDelegate(this.ApplyFilters(payload));
                     foreach (var child in _childFrames)
                     {
                         if (child != null)
@@ -428,13 +428,14 @@ namespace SupplamentalCL.Silverlight.Practices
                 if (_nParallelIndex <= 0)
                 {
                     _nParallelIndex = 0;
+                    _bCalledBack = true;
+                    a_payload = this.ApplyFilters(a_payload);
                     CallbackDelegate(a_payload);
                     foreach (var child in _childFrames)
                     {
                         if (child != null)
                             child.DoCallback(a_payload);
                     }
-                    _bCalledBack = true;
                 }
                 else
                 {

@@ -53,11 +53,11 @@ namespace SupplamentalCL.Silverlight.Practices
                 new PropertyChangedEventHandler((s, e) =>
                 {
                     // The value is read on every change of any property of the source, before the
-                    // name is compared; a null value makes the Equals call throw.
+                    // name is compared; a null value equals only a null a_value.
                     Object obj = propertyInfo.GetValue(a_source, null);
                     // Fires only when the named property changed and its current value equals
                     // a_value, for example only when IsSelected becomes true.
-                    if (e.PropertyName == a_strSourceProperty && obj.Equals(a_value)) a_propertyChanged();
+                    if (e.PropertyName == a_strSourceProperty && Object.Equals(obj, a_value)) a_propertyChanged();
                 }));
             pair.Key.PropertyChanged += pair.Value;
             _lstRelayPairs.Add(pair);

@@ -150,7 +150,7 @@ namespace SupplamentalCL.Silverlight.Primitives
             {
                 // Right is inclusive: the last column inside the rectangle. X 10, Width 5 gives 10
                 // + (5 - 1) = 14. A zero width gives Right = X - 1.
-                return Add(this.X, Subtract(this.Width, this.Cast(1)));
+                return Add(this.X, Subtract(this.Width, this.EdgeOffset));
             }
         }
 
@@ -162,8 +162,16 @@ namespace SupplamentalCL.Silverlight.Primitives
             get
             {
                 // Bottom is inclusive the same way: Y 20, Height 3 gives 22.
-                return Add(this.Y, Subtract(this.Height, this.Cast(1)));
+                return Add(this.Y, Subtract(this.Height, this.EdgeOffset));
             }
+        }
+
+        /// <summary>
+        /// The step from Width or Height back to the last position inside: one whole cell.
+        /// </summary>
+        protected virtual TValue EdgeOffset
+        {
+            get { return this.Cast(1); }
         }
 
         #endregion
@@ -205,9 +213,9 @@ namespace SupplamentalCL.Silverlight.Primitives
         /// </summary>
         public bool Overlaps(Rectangle<TValue> a_other)
         {
-            // Strict comparisons against inclusive edges mean rectangles sharing only an edge
-            // column or row do not overlap: Right 14 against Left 14 fails.
-            if (IsLessThan(this.Left, a_other.Right) && IsGreaterThan(this.Right, a_other.Left) && IsLessThan(this.Top, a_other.Bottom) && IsGreaterThan(this.Bottom, a_other.Top))
+            // Edges are inclusive, so rectangles sharing an edge column or row overlap: Right 14
+            // against Left 14 holds.
+            if (IsLessThanOrEqualTo(this.Left, a_other.Right) && IsGreaterThanOrEqualTo(this.Right, a_other.Left) && IsLessThanOrEqualTo(this.Top, a_other.Bottom) && IsGreaterThanOrEqualTo(this.Bottom, a_other.Top))
             {
                 return true;
             }

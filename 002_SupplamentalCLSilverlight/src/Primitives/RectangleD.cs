@@ -3,8 +3,8 @@ using System;
 namespace SupplamentalCL.Silverlight.Primitives
 {
     /// <summary>
-    /// With doubles the Right and Bottom formulas still subtract 1, so a rectangle of Width 0.5 has
-    /// Right before Left.
+    /// With doubles Right and Bottom are X + Width and Y + Height: there is no whole cell to step
+    /// back from.
     /// </summary>
     public class RectangleD : Rectangle<double>
     {
@@ -42,6 +42,11 @@ namespace SupplamentalCL.Silverlight.Primitives
         protected override double Cast<TLiteral>(TLiteral a_literal)
         {
             return Convert.ToDouble(a_literal);
+        }
+
+        protected override double EdgeOffset
+        {
+            get { return 0; }
         }
 
         protected override Coord<double> CreateCoord(double a_dX, double a_dY)

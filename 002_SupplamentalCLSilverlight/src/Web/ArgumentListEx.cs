@@ -7,8 +7,8 @@ namespace SupplamentalCL.Silverlight.Web
     public static class ArgumentListEx
     {
         /// <summary>
-        /// Joins each name=value pair with '&amp;'. EscapeUriString leaves '&amp;', '=' and '?' as
-        /// they are, so a value containing them changes how the query reads. A null value throws.
+        /// Joins each name=value pair with '&amp;'. EscapeDataString escapes '&amp;', '=' and '?'
+        /// too, so a value containing them stays one value. A null value throws.
         /// </summary>
         public static String ToQueryString(this ArgumentList a_argumentList)
         {
@@ -18,7 +18,7 @@ namespace SupplamentalCL.Silverlight.Web
                     strArgumentName = strArgumentName,
                     argumentValue = a_argumentList[strArgumentName]
                 }).Select(e =>
-                Uri.EscapeUriString(e.strArgumentName) + "=" + Uri.EscapeUriString(e.argumentValue.ToString()));
+                Uri.EscapeDataString(e.strArgumentName) + "=" + Uri.EscapeDataString(e.argumentValue.ToString()));
 
             return string.Join("&", args.ToArray());
         }

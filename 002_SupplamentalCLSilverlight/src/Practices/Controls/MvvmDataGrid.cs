@@ -72,6 +72,8 @@ namespace SupplamentalCL.Silverlight.Practices.Controls
 			DependencyProperty.Register("ColumnVisibility", typeof(MvvmColumnVisibilityAggregator), typeof(MvvmDataGrid), new PropertyMetadata(null, OnColumnVisibilityPropertyChanged));
 	#endregion
 
+		private MvvmColumnVisibilityChangedEventHandler _visibilityChangedHandler;
+
 	#region //
 		private static void OnUpdatedCommandPropertyChanged(DependencyObject ob, DependencyPropertyChangedEventArgs e)
 		{
@@ -90,12 +92,17 @@ namespace SupplamentalCL.Silverlight.Practices.Controls
 			DataGrid grid = ob as DataGrid;
 			if (grid == null) return;
 
+			// The handler on the old aggregator is removed, so it no longer keeps this grid alive or
+			// changes its columns.
+			MvvmDataGrid mvvmGrid = ob as MvvmDataGrid;
+			MvvmColumnVisibilityAggregator oldAggregator = e.OldValue as MvvmColumnVisibilityAggregator;
+			if (mvvmGrid != null && oldAggregator != null) oldAggregator.VisibilityChanged -= mvvmGrid._visibilityChangedHandler;
+
 			MvvmColumnVisibilityAggregator visibilityAggregator = e.NewValue as MvvmColumnVisibilityAggregator;
 			if (visibilityAggregator == null) return;
 			// The handler captures this grid; the aggregator keeps the grid reachable while it
-			// lives, and assigning a new aggregator adds another handler without removing the old
-			// one.
-			visibilityAggregator.VisibilityChanged += delegate(object s, MvvmColumnVisibilityChangedEventArgs ev)
+			// lives.
+			MvvmColumnVisibilityChangedEventHandler handler = delegate(object s, MvvmColumnVisibilityChangedEventArgs ev)
 			{
 				foreach (DataGridColumn c in grid.Columns)
 				{
@@ -104,6 +111,8 @@ namespace SupplamentalCL.Silverlight.Practices.Controls
 					if (GetColumnName(c) == ev.ColumnName) c.Visibility = ev.Visibility;
 				}
 			};
+			if (mvvmGrid != null) mvvmGrid._visibilityChangedHandler = handler;
+			visibilityAggregator.VisibilityChanged += handler;
 			// Applies the aggregator's current state at once, since earlier SetVisibility calls
 			// raised no event on this grid.
 			foreach (DataGridColumn c in grid.Columns)
@@ -150,17 +159,15 @@ namespace SupplamentalCL.Silverlight.Practices.Controls
 			return (string)element.GetValue(ColumnNameProperty);
 		}
 
-		public static void SetColumnVisibility(DependencyObject element, bool value)
+		public static void SetColumnVisibility(DependencyObject element, MvvmColumnVisibilityAggregator value)
 		{
-			// The property is typed MvvmColumnVisibilityAggregator, so passing or reading a bool
-			// here does not match its registered type.
 			element.SetValue(ColumnVisibilityProperty, value);
 		}
 
 
-		public static bool GetColumnVisibility(DependencyObject element)
+		public static MvvmColumnVisibilityAggregator GetColumnVisibility(DependencyObject element)
 		{
-			return (bool)element.GetValue(ColumnVisibilityProperty);
+			return (MvvmColumnVisibilityAggregator)element.GetValue(ColumnVisibilityProperty);
 		}
 	#endregion
 

@@ -58,23 +58,25 @@ namespace SupplamentalCL.Utilities
 
         /// <summary>
         /// True only when walking the count and length prefixes lands exactly on the end of the
-        /// array. Example: count 2, lengths 3 and 5 give 4 + (4+3) + (4+5) = 20 bytes.
+        /// array. Example: count 2, lengths 3 and 5 give 4 + (4+3) + (4+5) = 20 bytes. A walk that
+        /// would run past the end gives false.
         /// </summary>
         public static bool IsSegmented(this byte[] a_this)
         {
+            if (a_this.Length < 4) return false;
             using (System.IO.MemoryStream source = new System.IO.MemoryStream(a_this))
             {
                 Int64 nLength = 0;
                 using (System.IO.BinaryReader binary = new System.IO.BinaryReader(source))
                 {
-                    // An array shorter than four bytes makes ReadInt32 throw rather than return
-                    // false.
                     int count = binary.ReadInt32();
                     nLength += 4;
                     for (int i = 0; i < count; i++)
                     {
+                        if (nLength + 4 > a_this.Length) return false;
                         var length = binary.ReadInt32();
                         nLength += 4 + length;
+                        if (length < 0 || nLength > a_this.Length) return false;
                         var bytes = binary.ReadBytes(length);
                     }
                     if (nLength == a_this.Length)

@@ -289,8 +289,8 @@ namespace SupplamentalCL.Utilities
 				}
 			}
 			
-			return stream.GetBuffer();	// THIS WILL ALLEGEDLY RETURN THE EXISTING INTERNAL buffer and, thus,
-			// the underlying buffer isn't purged after the stream is destroyed...
+			// Only the bytes written; ToArray still works after the writer has closed the stream.
+			return stream.ToArray();
 		}
 		#endregion IBitConvertable
 	}
