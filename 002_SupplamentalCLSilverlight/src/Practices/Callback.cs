@@ -364,11 +364,12 @@ namespace SupplamentalCL.Silverlight.Practices
                     TPayload payload = default(TPayload);
                     if (_payload is TPayload)
                         payload = (TPayload)_payload;
-                    CallbackDelegate(this.ApplyFilters(payload));
+                    payload = this.ApplyFilters(payload);
+                    CallbackDelegate(payload);
                     foreach (var child in _childFrames)
                     {
                         if (child != null)
-                            child.DoCallback(this.ApplyFilters(payload));
+                            child.DoCallback(payload);
                     }
                 }
             }
