@@ -40,12 +40,8 @@ namespace IxreDor
             _startWindow.DataContext = GameObject.Player;
             _startWindow.Show();
 
-            // Subscribing before the first call means Escape reopens the same start window that
-            // opens at start-up.
+            // Escape reopens the same start window that opens at start-up.
             InputManager.Current.Subscribe(Key.Escape, this.OnShowMenu);
-            // The start window is shown here a second time through the Escape handler, right after
-            // the direct call above.
-            this.OnShowMenu(Key.Escape);
 
             Shell MainShell = new Shell(){ DataContext = GameObject };
             // Key presses reach the game only through this handler, which republishes each key to
