@@ -61,8 +61,8 @@ namespace SupplamentalCL.Silverlight.Practices
             // Validate the property name in debug builds.
             ValidatePropertyName(a_strPropertyName);
 
-            // An exception thrown by any handler is swallowed, and the method then returns before
-            // HasInvalidContent is raised for this change.
+            // An exception thrown by any handler reaches the caller, and HasInvalidContent is not
+            // raised for this change.
             try
             {
                 // The handler invoked here includes this object's own OnPropertyChanged
@@ -71,9 +71,9 @@ namespace SupplamentalCL.Silverlight.Practices
             }
             catch (Exception)
             {
-                // Returning here skips the follow-up HasInvalidContent notification for this
+                // Rethrowing here skips the follow-up HasInvalidContent notification for this
                 // change.
-                return;
+                throw;
             }
 
             // Raise change also for Has Invalid Content if available

@@ -90,9 +90,10 @@ namespace SupplamentalCL.Utilities
 			if (!_dictionary.ContainsKey(a_strName)) return a_nDefault;
 			byte[] bytes = _dictionary[a_strName];
 			if (bytes == null) return a_nDefault;
-			// The int, long and unsigned getters instead pad short data with trailing zero bytes.
-			// On little-endian BitConverter, Int16 5 stored as bytes {5,0} reads back as Int32 5.
-			if (bytes.Length < sizeof(Int32)) Array.Resize(ref bytes, sizeof(Int32));
+			// The int and long getters instead extend short data by its sign, the unsigned getters
+			// with zero bytes. On little-endian BitConverter, Int16 -5 stored as bytes {251,255}
+			// reads back as Int32 -5.
+			if (bytes.Length < sizeof(Int32)) bytes = SignExtend(bytes, sizeof(Int32));
 			return BitConverter.ToInt32(bytes, 0);
 		}
 
@@ -102,8 +103,17 @@ namespace SupplamentalCL.Utilities
 			if (!_dictionary.ContainsKey(a_strName)) return a_nDefault;
 			byte[] bytes = _dictionary[a_strName];
 			if (bytes == null) return a_nDefault;
-			if (bytes.Length < sizeof(Int64)) Array.Resize(ref bytes, sizeof(Int64));
+			if (bytes.Length < sizeof(Int64)) bytes = SignExtend(bytes, sizeof(Int64));
 			return BitConverter.ToInt64(bytes, 0);
+		}
+
+		private static byte[] SignExtend(byte[] a_bytes, int a_nSize)
+		{
+			byte[] extended = new byte[a_nSize];
+			if (a_bytes.Length > 0 && a_bytes[a_bytes.Length - 1] >= 0x80)
+				for (int i = a_bytes.Length; i < a_nSize; i++) extended[i] = 0xFF;
+			Array.Copy(a_bytes, extended, a_bytes.Length);
+			return extended;
 		}
 
 		public UInt16 GetUShortValue(string a_strName) { return GetUShortValue(a_strName, 0); }
