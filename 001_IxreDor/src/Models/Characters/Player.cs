@@ -541,7 +541,7 @@ namespace IxreDor.Models.Characters
                 var itemDict = a_bitDictionary.GetDictionary("Inventory." + ii);
                 // An unknown ID yields null here; the entry is skipped and refunded as coins
                 // instead of failing the whole load.
-                var item = a_readContext.CreatObject(itemDict.GetStringValue("ID")) as Item;
+                var item = a_readContext.CreateObject(itemDict.GetStringValue("ID")) as Item;
                 if (item == null)
                 {
                     Coins += itemDict.GetIntValue("CoinValue");
@@ -771,14 +771,14 @@ namespace IxreDor.Models.Characters
         private int CalculateExperienceGain(IStats a_opponent)
         {
             double baseXPOfPlayer = 35;
-            double multiplier = (double)a_opponent.Level / (double)Level;
+            double multiplier = (double)a_opponent.Level / Level;
             double xpFactor = 1; // XP gain
 
             // With 35 base, opponent level 3 and player level 2: (35 + 9) / 4 * 1.5 = 16.5,
             // rounded up to 17.
-            double nXPForOpponent = (double)(baseXPOfPlayer + a_opponent.Level * a_opponent.Level * xpFactor) / 4 * multiplier;
+            double dXPForOpponent = (baseXPOfPlayer + a_opponent.Level * a_opponent.Level * xpFactor) / 4 * multiplier;
             
-            return (int)Math.Ceiling(nXPForOpponent);
+            return (int)Math.Ceiling(dXPForOpponent);
         }
         #endregion
     }

@@ -114,11 +114,11 @@ namespace IxreDor.Models.GameData
             XDocument xdoc;
             using (Stream stm = a_assembly.GetManifestResourceStream(a_strResourceName))
                 xdoc = XDocument.Load(stm);
-            string strGroupData = (string)xdoc.Root.Attribute("name");
+            string strGroupName = (string)xdoc.Root.Attribute("name");
 
             // Elements() yields only direct children, so nested elements stay inside each
             // provider's Data.
-            return xdoc.Root.Elements().Select(xGameObject => new AssemblyGameDataProvider(strGroupData,
+            return xdoc.Root.Elements().Select(xGameObject => new AssemblyGameDataProvider(strGroupName,
                                                                                            xGameObject,
                                                                                            a_assembly,
                                                                                            strResourceRoot));

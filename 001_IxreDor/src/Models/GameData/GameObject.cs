@@ -24,8 +24,7 @@ namespace IxreDor.Models.GameData
         /// </summary>
         public void FromBytes(byte[] a_bytes, GameStreamContext a_readContext)
         {
-            BitDictionary BitBuffet = new BitDictionary(a_bytes);
-            this.ConsumeBinary(BitBuffet, a_readContext);
+            this.ConsumeBinary(new BitDictionary(a_bytes), a_readContext);
         }
         public virtual BitDictionary GetBinary()
         {

@@ -12,7 +12,7 @@ namespace IxreDor.Models.GameData
         /// <summary>
         /// Delegates to the static container. The stored game is not used for creation.
         /// </summary>
-        public GameObject CreatObject(string a_strID)
+        public GameObject CreateObject(string a_strID)
         {
             return GameObjectContainer.CreateObject(a_strID);
         }

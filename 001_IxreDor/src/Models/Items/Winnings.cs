@@ -15,12 +15,12 @@ namespace IxreDor.Models.Items
         /// W=4: (35+50)/4 = 21.25, times 1.25 = 26.5625, which rounds up to 27. A winner level of 0
         /// divides by zero, giving infinity or NaN before the int cast.
         /// </summary>
-        public Winnings(IStats a_winner, IStats a_looser)
+        public Winnings(IStats a_winner, IStats a_loser)
         {
             double dExperiencePoints = 35.0;
-            double dLevelRation = (double)a_looser.Level / (double)a_winner.Level; // 5/4 = 1.25
+            double dLevelRatio = (double)a_loser.Level / a_winner.Level; // 5/4 = 1.25
             double dExperiencePointsFactor = 2.0;
-            double dExperienceGain = (dExperiencePoints + (a_looser.Level * a_looser.Level) * dExperiencePointsFactor) / 4.0 * dLevelRation;
+            double dExperienceGain = (dExperiencePoints + (a_loser.Level * a_loser.Level) * dExperiencePointsFactor) / 4.0 * dLevelRatio;
             ExperienceGain = (int)Math.Ceiling(dExperienceGain);
         }
 

@@ -25,7 +25,7 @@ namespace IxreDor.Models.Maps
 
         private TileCatalog _tilesetCatalog = new TileCatalog();
 
-        private CharacterCatalog _characterChatalog = new CharacterCatalog();
+        private CharacterCatalog _characterCatalog = new CharacterCatalog();
 
         private ItemCatalog _itemCatalog = new ItemCatalog();
 
@@ -46,10 +46,10 @@ namespace IxreDor.Models.Maps
 
         public CharacterCatalog CharacterCatalog
         {
-            get { return _characterChatalog; }
+            get { return _characterCatalog; }
             set
             {
-                _characterChatalog = value;
+                _characterCatalog = value;
                 RaisePropertyChanged("CharacterCatalog");
             }
         }

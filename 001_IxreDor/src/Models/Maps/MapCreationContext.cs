@@ -21,7 +21,7 @@ namespace IxreDor.Models.Maps
         private bool _isTopMap;
         private TileSet _tileSet;
         private ICharacterSet<Beast> _beasts;
-        private RoomBuilder[] _roomBuilarders;
+        private RoomBuilder[] _roomBuilders;
         private CallbackFrame<Map> _callback;
 
 
@@ -92,8 +92,8 @@ namespace IxreDor.Models.Maps
         /// </summary>
         public RoomBuilder[] RoomBuilders
         {
-            get { return _roomBuilarders; }
-            set { _roomBuilarders = value; }
+            get { return _roomBuilders; }
+            set { _roomBuilders = value; }
         }
 
         public CallbackFrame<Map> Callback

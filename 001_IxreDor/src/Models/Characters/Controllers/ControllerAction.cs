@@ -99,11 +99,11 @@ namespace IxreDor.Models.Characters.Controllers
         /// </summary>
         public Boolean GetIsBlockedInDirection(IROPositional a_target, CardinalDirection a_direction)
         {
-            var ts = Room.GetTilespace(a_target.PositionX, a_target.PositionY);
-            if (ts != null)
+            var tilespace = Room.GetTilespace(a_target.PositionX, a_target.PositionY);
+            if (tilespace != null)
             {
-                var ts2 = ts.GetNeighbor(a_direction);
-                if (ts2 != null && !ts2.Blocks && !ts2.IsMapExit)
+                var neighbor = tilespace.GetNeighbor(a_direction);
+                if (neighbor != null && !neighbor.Blocks && !neighbor.IsMapExit)
                 {
                     return false;
                 }

@@ -105,10 +105,10 @@ namespace IxreDor.Models.Items.ItemTypes
 
             XElement xe = a_gameDataProvider.Data;
 
-            XElement xeContainer = xe.Element("equipment-type");
-            if (xeContainer != null)
+            XElement xeEquipmentType = xe.Element("equipment-type");
+            if (xeEquipmentType != null)
             {
-                EquipmentLocation = ((string)xeContainer).ToEnum(Equipability.Undefined);
+                EquipmentLocation = ((string)xeEquipmentType).ToEnum(Equipability.Undefined);
             }
 
             // A missing durability element falls back to 1000; an element with non-numeric text

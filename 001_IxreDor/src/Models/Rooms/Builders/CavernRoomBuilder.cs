@@ -112,8 +112,8 @@ namespace IxreDor.Models.Rooms.Builders
 				// Next excludes its upper bound, so nLeft stays in 1..RoomWidth-nWidth-2 and the
 				// rectangle keeps off the right wall.
 				int nLeft = qRand.Next(1, a_constraint.RoomWidth - nWidth - 1);
-				int nRight = qRand.Next(1, a_constraint.RoomHeight - nHeight - 1);
-				var qRect = new Rectangle(nLeft, nRight, nWidth, nHeight);
+				int nTop = qRand.Next(1, a_constraint.RoomHeight - nHeight - 1);
+				var qRect = new Rectangle(nLeft, nTop, nWidth, nHeight);
 				qOpenings.Add(qRect);
 			}
 

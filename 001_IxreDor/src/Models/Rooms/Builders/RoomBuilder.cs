@@ -188,7 +188,7 @@ namespace IxreDor.Models.Rooms.Builders
 			}
 		}
 
-		protected IEnumerable<Tilespace> GetMapExists(Room a_room)
+		protected IEnumerable<Tilespace> GetMapExits(Room a_room)
 		{
 			// Only staircases count as map exits here; boundary openings are found separately by
 			// the edge queries below.
@@ -309,7 +309,7 @@ namespace IxreDor.Models.Rooms.Builders
 			qExitables.AddRange(GetSouthExits(a_room));
 			qExitables.AddRange(GetWestExits(a_room));
 			qExitables.AddRange(GetEastExits(a_room));
-			qExitables.AddRange(GetMapExists(a_room));
+			qExitables.AddRange(GetMapExits(a_room));
 			qExitables.AddRange(GetImportantTiles(a_room, a_constraint));
 			
 			if (!qExitables.Any())
@@ -328,7 +328,7 @@ namespace IxreDor.Models.Rooms.Builders
 			qExitables.AddRange(GetSouthExits(a_room));
 			qExitables.AddRange(GetWestExits(a_room));
 			qExitables.AddRange(GetEastExits(a_room));
-			qExitables.AddRange(GetMapExists(a_room));
+			qExitables.AddRange(GetMapExits(a_room));
 			qExitables.AddRange(GetImportantTiles(a_room, a_constraint));
 			// First throws when there are no exits, so callers must have at least one opening,
 			// staircase or important tile.
