@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
@@ -33,17 +32,16 @@ namespace IxreDor
 
 		private void OnApplicationStartup(object sender, StartupEventArgs e)
 		{
-            Assembly CurrAssembly = Assembly.GetExecutingAssembly();
-            Game GameObject = Game.Current;
-            GameObject.Initialize();
+            Game game = Game.Current;
+            game.Initialize();
 
-            _startWindow.DataContext = GameObject.Player;
+            _startWindow.DataContext = game.Player;
             _startWindow.Show();
 
             // Escape reopens the same start window that opens at start-up.
             InputManager.Current.Subscribe(Key.Escape, this.OnShowMenu);
 
-            Shell MainShell = new Shell(){ DataContext = GameObject };
+            Shell MainShell = new Shell(){ DataContext = game };
             // Key presses reach the game only through this handler, which republishes each key to
             // InputManager subscribers, Escape included.
             MainShell.KeyDown += this.OnShellKeyDown;

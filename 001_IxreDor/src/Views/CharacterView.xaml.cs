@@ -36,8 +36,8 @@ namespace IxreDor.Views
         void OnCharacterChanged()
         {
             this.DataContext = Character;
-            BindingExpressionBase expression = this.SetBinding(Grid.ColumnProperty, new Binding("PositionX"));
-            BindingExpressionBase expression2 = this.SetBinding(Grid.RowProperty, new Binding("PositionY"));
+            this.SetBinding(Grid.ColumnProperty, new Binding("PositionX"));
+            this.SetBinding(Grid.RowProperty, new Binding("PositionY"));
         }
 
         static void OnCharacterPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)

@@ -84,7 +84,7 @@ namespace IxreDor.Models.Characters
 
 
             // Providers accumulate, so searching the same assembly twice adds duplicates.
-            _characterDataProviders.AddRange(characterDataProviders.OfType<IGameDataProvider>());
+            _characterDataProviders.AddRange(characterDataProviders);
             GameObjectContainer.RegisterCatalog(this);
         }
 

@@ -110,7 +110,7 @@ namespace IxreDor.Models.Characters
 
         Character ICharacterSet.CreateRandom(int a_playerLevel, int a_mapLevel)
         {
-            return (Character)CreateRandom(a_playerLevel, a_mapLevel);
+            return CreateRandom(a_playerLevel, a_mapLevel);
         }
 
         IEnumerable<Character> ICharacterSet.CreateRandom(int a_count, int a_playerLevel, int a_mapLevel)

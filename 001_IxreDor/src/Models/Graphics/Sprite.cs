@@ -26,7 +26,7 @@ namespace IxreDor.Models.Graphics
             // A null stream leaves the image unset, so reading Source on such a sprite fails.
             if (a_stream == null) return;
 
-            _image = new ExtendedImage(); ;
+            _image = new ExtendedImage();
             PngDecoder pngDecoder = new PngDecoder();
             pngDecoder.Decode(_image, a_stream);
             // The stream is closed here, so callers must not reuse it after construction.
@@ -36,18 +36,11 @@ namespace IxreDor.Models.Graphics
         {
             get
             {
-                try
-                {
-                    if (_source == null) _source = _image.ToBitmap();
-                    // A flip is made on every read while facing East; the cached bitmap itself
-                    // stays unflipped.
-                    if (_facing == FacingDirection.East) return _source.Flip(WriteableBitmapExtensions.FlipMode.Vertical);
-                    return _source;
-                }
-                catch (Exception)
-                {
-                    throw;
-                }
+                if (_source == null) _source = _image.ToBitmap();
+                // A flip is made on every read while facing East; the cached bitmap itself
+                // stays unflipped.
+                if (_facing == FacingDirection.East) return _source.Flip(WriteableBitmapExtensions.FlipMode.Vertical);
+                return _source;
             }
         }
         public double Weight

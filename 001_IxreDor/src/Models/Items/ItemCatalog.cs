@@ -65,7 +65,7 @@ namespace IxreDor.Models.Items
          }
          // Calling this for several assemblies appends; duplicate IDs are kept, and CreateItem
          // returns the first one added.
-         _itemDataProviders.AddRange(gameDataProviders.OfType<IGameDataProvider>());
+         _itemDataProviders.AddRange(gameDataProviders);
 
          GameObjectContainer.RegisterCatalog(this);
 

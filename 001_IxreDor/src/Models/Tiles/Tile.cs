@@ -153,7 +153,6 @@ namespace IxreDor.Models.Tiles
             // skipped, so a tile can end up with no floor images.
             foreach (XElement image in element.Elements("floor"))
 			{
-                string strPath = (string)image;
                 Stream stream = a_gameDataProvider.GetResource((string)image);
                 if (stream == null)
                     continue;

@@ -50,29 +50,29 @@ namespace IxreDor.Models.Tiles
 			var results = from resourceName in a_assembly.GetManifestResourceNames()
 						  where resourceName.Contains("Tiles.gamedata")
 						  from resourceData in AssemblyGameDataProvider.FromAssemblyResource(
-							  a_assembly, resourceName).Cast<IGameDataProvider>()
+							  a_assembly, resourceName)
 						  select new TileDataProvider(resourceData);
 			// This is materialised so the metadata is set on the same instances that go into the
 			// list. Enumerating the query again would build new providers.
-			TileDataProvider[] temp = results.ToArray();
+			TileDataProvider[] tileDataProviders = results.ToArray();
 
-			foreach (var item in temp)
+			foreach (var tileDataProvider in tileDataProviders)
 			{
 				// Define all the attributes
-				var strId = (String)item.Data.Attribute("id");
-				var strName = (String)item.Data.Attribute("name");
-				var strType = (String)item.Data.Attribute("type");
+				var strId = (String)tileDataProvider.Data.Attribute("id");
+				var strName = (String)tileDataProvider.Data.Attribute("name");
+				var strType = (String)tileDataProvider.Data.Attribute("type");
 				// TileType.Empty is passed as the fallback type.
 				var type = strType.ToEnum(TileType.Empty);
 
 				// build the metadata
-				item.Metadata.SetValue("ID", strId);
-				item.Metadata.SetValue("Name", strName);
-				item.Metadata.SetValue("TileType", type);
-				item.Metadata.Type = typeof(Tile);
+				tileDataProvider.Metadata.SetValue("ID", strId);
+				tileDataProvider.Metadata.SetValue("Name", strName);
+				tileDataProvider.Metadata.SetValue("TileType", type);
+				tileDataProvider.Metadata.Type = typeof(Tile);
 			}
 
-			this._tileDataProviders.AddRange(temp.OfType<IGameDataProvider>());
+			this._tileDataProviders.AddRange(tileDataProviders);
 			// The catalog is registered again on every search, after its providers are added.
 			GameObjectContainer.RegisterCatalog(this);
 		}

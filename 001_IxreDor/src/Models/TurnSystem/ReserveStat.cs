@@ -61,7 +61,7 @@ namespace IxreDor.Models.TurnSystem
         {
             // With Maximum at zero this divides by zero and yields NaN or infinity rather than
             // throwing.
-            get { return new Percent( (double)(Current) / (double)(Maximum) ) ; }
+            get { return new Percent( (double)Current / Maximum ) ; }
         }
         public bool IsEmpty
         {
@@ -72,7 +72,7 @@ namespace IxreDor.Models.TurnSystem
         {
             // The added amount is truncated, e.g. Maximum 75 at 10% adds 7; a negative percent
             // drains and can trigger CurrentHitsZero.
-            Current += (int)( (double)Maximum * (double)a_percent );
+            Current += (int)( Maximum * (double)a_percent );
         }
         public void Fill()
         {

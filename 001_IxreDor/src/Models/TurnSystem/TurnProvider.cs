@@ -93,7 +93,7 @@ namespace IxreDor.Models.TurnSystem
                 int hit = attackValue - defendValue;
                 // One in chance attacks is lucky. With equal levels chance is Round(10 + 5 * 1) =
                 // 15. A higher attacker level makes chance larger, so lucky strikes get rarer.
-                int chance = (int)Math.Round(10 + 5 * ((double)attacker.Level / (double)target.Level));
+                int chance = (int)Math.Round(10 + 5 * ((double)attacker.Level / target.Level));
 
                 if (Randomizer.Current.Next(chance) == 0)
                 {
@@ -101,7 +101,7 @@ namespace IxreDor.Models.TurnSystem
                     Game.Current.WriteMessage(color, "Lucky Strike!!!");
                     // A lucky strike adds 20 plus the level difference. At levels 5 against 3 that
                     // is 22.
-                    hit += (int)Math.Round(20 + ((double)attacker.Level - (double)target.Level));
+                    hit += (int)Math.Round(20 + ((double)attacker.Level - target.Level));
                 }
 
                 // Even a positive hit misses with probability 1/hit. A hit of 1 always misses, and

@@ -11,9 +11,6 @@ namespace IxreDor.Models.Items.ItemTypes
         public override void Copy(Item a_item)
         {
             base.Copy(a_item);
-
-            Armor armor = a_item as Armor;
-            if (armor == null) return;
         }
         public override Item Clone()
         {

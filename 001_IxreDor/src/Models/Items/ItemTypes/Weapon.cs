@@ -13,11 +13,6 @@ namespace IxreDor.Models.Items.ItemTypes
         public override void Copy(Item a_item)
         {
             base.Copy(a_item);
-
-            var weapon = a_item as Weapon;
-
-            if (weapon == null)
-                return;
         }
 
         #endregion

@@ -107,15 +107,15 @@ namespace IxreDor.Models.Rooms.Builders
 			// Horizontal lines
 			for (int nX = a_rectangle.Left; nX <= a_rectangle.Right; nX++)
 			{
-				SetTile(a_room, nX, a_rectangle.Top, (ITileProvider)a_tileProvider.Create());
-				SetTile(a_room, nX, a_rectangle.Bottom, (ITileProvider)a_tileProvider.Create());
+				SetTile(a_room, nX, a_rectangle.Top, a_tileProvider.Create());
+				SetTile(a_room, nX, a_rectangle.Bottom, a_tileProvider.Create());
 			}
 
 			// Vertical lines
 			for (int nY = a_rectangle.Top + 1; nY < a_rectangle.Bottom; nY++)
 			{
-				SetTile(a_room, a_rectangle.Left, nY, (ITileProvider)a_tileProvider.Create());
-				SetTile(a_room, a_rectangle.Right, nY, (ITileProvider)a_tileProvider.Create());
+				SetTile(a_room, a_rectangle.Left, nY, a_tileProvider.Create());
+				SetTile(a_room, a_rectangle.Right, nY, a_tileProvider.Create());
 			}
 		}
 
@@ -131,7 +131,7 @@ namespace IxreDor.Models.Rooms.Builders
 			for (int nX = a_rectangle.Left; nX <= a_rectangle.Right; nX++)
 			{
 				for (int nY = a_rectangle.Top; nY <= a_rectangle.Bottom; nY++)
-					SetTile(a_room, nX, nY, (ITileProvider)a_tileProvider.Create());
+					SetTile(a_room, nX, nY, a_tileProvider.Create());
 			}
 		}
 
