@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using IxreDor.Models.Characters;
 using IxreDor.Models.Items;
 using IxreDor.Models.Rooms;
+using IxreDor.Models.Tiles;
 using SupplamentalCL.Silverlight.Linq;
 
 namespace IxreDor.Views
@@ -103,8 +104,8 @@ namespace IxreDor.Views
 
             // Each tile is 64 by 64 pixels, so a 10 by 8 room makes the grid 640 by 480. The room
             // is read without a null check, so setting Room to null throws here.
-            _roomGrid.Width = Room.Width * 64;
-            _roomGrid.Height = Room.Height * 64;
+            _roomGrid.Width = Room.Width * Tile.Width;
+            _roomGrid.Height = Room.Height * Tile.Height;
             for (int x = 0; x < Room.Width; ++x)
             {
                 _tileGrid.ColumnDefinitions.Add(new ColumnDefinition());

@@ -35,8 +35,8 @@ namespace IxreDor.Models.Maps
         MapCell _adjacentWest = null;
 
         /// <summary>
-        /// Cells are created row by row, left to right, so only the north and west neighbours exist
-        /// yet. Each new cell links itself back into them as their south and east neighbour.
+        /// Cells are created column by column, top to bottom, so only the north and west neighbours
+        /// exist yet. Each new cell links itself back into them as their south and east neighbour.
         /// </summary>
         public MapCell(Map a_map, MapCell a_adjacentNorth, MapCell a_adjacentWest)
         {

@@ -8,8 +8,8 @@ using SupplamentalCL.Silverlight.Practices;
 namespace IxreDor.Models.Maps
 {
     /// <summary>
-    /// Carries the settings for building one map level. It defaults to a single 1 by 1 top map
-    /// named "Map 0" at level 0.
+    /// Carries the settings for building one map level. It defaults to a single 1 by 1 map named
+    /// "Map 0" at level 0.
     /// </summary>
     public class MapCreationContext
     {
