@@ -156,48 +156,48 @@ namespace IxreDor.Models
         /// </summary>
         public static CardinalDirection GetDirectionTo(this IROPositional a_this, IROPositional a_other, bool a_bIncludeDiagonals)
         {
-            double TanAngle = Math.Atan2(a_other.PositionY - a_this.PositionY, a_other.PositionX - a_this.PositionX);
+            double dRadians = Math.Atan2(a_other.PositionY - a_this.PositionY, a_other.PositionX - a_this.PositionX);
             // Converts radians to degrees; negative results are shifted into 0..360. With Y
             // pointing down, 90 degrees is South, e.g. a step of (0,+1) gives 90, which is South.
-            double Degree = (TanAngle / Math.PI) * 180d;
-            if (Degree < 0)
-                Degree = 360.0 + Degree;
+            double dDegrees = (dRadians / Math.PI) * 180d;
+            if (dDegrees < 0)
+                dDegrees = 360.0 + dDegrees;
 
             if (a_bIncludeDiagonals)
             {
                 // The 45-degree sectors are centred on each direction, so East is split into
                 // 0..22.5 and 337.5..360. At a shared edge, the earlier check wins if IsBetween
                 // includes its bounds.
-                if (Degree.IsBetween(0, 22.5))
+                if (dDegrees.IsBetween(0, 22.5))
                     return CardinalDirection.East;
-                if (Degree.IsBetween(22.5, 67.5))
+                if (dDegrees.IsBetween(22.5, 67.5))
                     return CardinalDirection.SouthEast;
-                if (Degree.IsBetween(67.5, 112.5))
+                if (dDegrees.IsBetween(67.5, 112.5))
                     return CardinalDirection.South;
-                if (Degree.IsBetween(112.5, 157.5))
+                if (dDegrees.IsBetween(112.5, 157.5))
                     return CardinalDirection.SouthWest;
-                if (Degree.IsBetween(157.5, 202.5))
+                if (dDegrees.IsBetween(157.5, 202.5))
                     return CardinalDirection.West;
-                if (Degree.IsBetween(202.5, 247.5))
+                if (dDegrees.IsBetween(202.5, 247.5))
                     return CardinalDirection.NorthWest;
-                if (Degree.IsBetween(247.5, 292.5))
+                if (dDegrees.IsBetween(247.5, 292.5))
                     return CardinalDirection.North;
-                if (Degree.IsBetween(292.5, 337.5))
+                if (dDegrees.IsBetween(292.5, 337.5))
                     return CardinalDirection.NorthEast;
-                if (Degree.IsBetween(337.5, 360.0))
+                if (dDegrees.IsBetween(337.5, 360.0))
                     return CardinalDirection.East;
             }
             else
             {
-                if (Degree.IsBetween(0, 45.0))
+                if (dDegrees.IsBetween(0, 45.0))
                     return CardinalDirection.East;
-                if (Degree.IsBetween(45, 135.0))
+                if (dDegrees.IsBetween(45, 135.0))
                     return CardinalDirection.South;
-                if (Degree.IsBetween(135.0, 225.0))
+                if (dDegrees.IsBetween(135.0, 225.0))
                     return CardinalDirection.West;
-                if (Degree.IsBetween(225.0, 315.0))
+                if (dDegrees.IsBetween(225.0, 315.0))
                     return CardinalDirection.North;
-                if (Degree.IsBetween(315.0, 360.0))
+                if (dDegrees.IsBetween(315.0, 360.0))
                     return CardinalDirection.East;
             }
             // Reached only if no range matches, which depends on how IsBetween treats its bounds.

@@ -245,8 +245,6 @@ namespace IxreDor.Models.Characters
                 CollectItems(tilespace);
 
             PositionX += 1;
-            // This repeats the facing set at the start of the method.
-            PaperDoll.Facing = FacingDirection.East;
             return true;
         }
         protected virtual bool MoveNorthEast(TurnState a_state)
@@ -384,13 +382,6 @@ namespace IxreDor.Models.Characters
             //If there are items, then collect all available items
             if(tilespace.Items.Any())
                 CollectItems(tilespace);
-
-            // This runs after the map-exit branch above has already returned for exit tiles.
-            if(tilespace.IsMapExit)
-            {
-                HitMapExit(tilespace);
-                return false;
-            }
 
             PositionX -= 1;
             PositionY += 1;

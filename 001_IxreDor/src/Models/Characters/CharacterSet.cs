@@ -53,16 +53,16 @@ namespace IxreDor.Models.Characters
 
             // The level is drawn from half the lower of the two levels up to 1.2 times the higher.
             // For player 4 and map 10 that is ceil(2)=2 to ceil(12)=12.
-            double mincount = Math.Min(a_playerLevel, a_mapLevel);
-            double maxcount = Math.Max(a_playerLevel, a_mapLevel);
-            mincount = Math.Ceiling(mincount * 0.5d);
-            maxcount = Math.Ceiling(maxcount * 1.2d);
+            double dMinLevel = Math.Min(a_playerLevel, a_mapLevel);
+            double dMaxLevel = Math.Max(a_playerLevel, a_mapLevel);
+            dMinLevel = Math.Ceiling(dMinLevel * 0.5d);
+            dMaxLevel = Math.Ceiling(dMaxLevel * 1.2d);
 
             // Random.Next excludes its upper bound, so 12 itself is never drawn; equal bounds
             // return the lower one.
             int level = Randomizer.Current.Next(
-                (int)Math.Ceiling(mincount),
-                (int)Math.Ceiling(maxcount));
+                (int)Math.Ceiling(dMinLevel),
+                (int)Math.Ceiling(dMaxLevel));
 
             qCharacter.Level = level;
 

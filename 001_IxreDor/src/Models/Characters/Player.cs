@@ -149,8 +149,8 @@ namespace IxreDor.Models.Characters
             // Special case: if there's a chest at the player's feet, we will want to open it.
             if (array.Length == 1 && array[0] is ItemContainer)
             {
-                var w = new ItemContainerWindow { Item = array[0] as ItemContainer, Player = this };
-                w.Show();
+                var window = new ItemContainerWindow { Item = array[0] as ItemContainer, Player = this };
+                window.Show();
             }
             else
             {

@@ -214,10 +214,7 @@ namespace IxreDor.Models.Rooms
                 if (HasBeenMapped == false)
                     return false;
 
-                var itemEnum = from item in Items
-                               select item;
-
-                return itemEnum.Any();
+                return Items.Any();
             }
         }
         #endregion
