@@ -2,65 +2,43 @@ using System;
 
 namespace SupplamentalCL.Silverlight.Primitives
 {
-    /// <summary>
-    /// Abstract base coordinate class. This is a pure value class that does not support modification.
-    /// </summary>
-    public abstract class Coord<TValue> : GeoPrimitiveBase<TValue> where TValue : struct, IComparable<TValue>, IEquatable<TValue>
+    public class Coord : Coord<int>
     {
-        #region Members
-
-        /// <summary>
-        /// Only the constructor assigns these; the private setters are never called, so an instance
-        /// keeps its coordinates.
-        /// </summary>
-        private TValue _x = default(TValue);
-        private TValue _y = default(TValue);
-
-        #endregion
-
         #region Constructor
 
-        public Coord(TValue a_x, TValue a_y)
-        {
-            _x = a_x;
-            _y = a_y;
-        }
+        /// <summary>
+        /// Integer coordinate; its arithmetic overrides use unchecked int math, so overflow wraps
+        /// rather than throws.
+        /// </summary>
+        public Coord(int a_nX, int a_nY) : base(a_nX, a_nY) { }
 
         #endregion
 
-        #region Properties
-
-        /// <summary>
-        /// Gets/sets the coordinate's X component.
-        /// </summary>
-        public TValue X
+        protected override int Add(int a_nFirst, int a_nSecond)
         {
-            // X and Y are read-only to callers because the setters are private.
-            get
-            {
-                return _x;
-            }
-            private set
-            {
-                _x = value;
-            }
+            return (a_nFirst + a_nSecond);
         }
 
-        /// <summary>
-        /// Gets/sets the coordinate's Y component.
-        /// </summary>
-        public TValue Y
+        protected override int Subtract(int a_nFirst, int a_nSecond)
         {
-            get
-            {
-                return _y;
-            }
-            private set
-            {
-                _y = value;
-            }
+            return (a_nFirst - a_nSecond);
         }
 
-        #endregion
+        protected override int Multiply(int a_nFirst, int a_nSecond)
+        {
+            return (a_nFirst * a_nSecond);
+        }
+
+        protected override int Divide(int a_nFirst, int a_nSecond)
+        {
+            // Integer division truncates toward zero and throws DivideByZeroException on a zero
+            // divisor.
+            return (a_nFirst / a_nSecond);
+        }
+
+        protected override int Cast<TLiteral>(TLiteral a_literal)
+        {
+            return (Convert.ToInt32(a_literal));
+        }
     }
 }
