@@ -51,8 +51,7 @@ namespace SupplamentalCL.Silverlight
 
         public string Encrypt(string a_strText)
         {
-            string plainText = a_strText;
-            byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
+            byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(a_strText);
 
             byte[] saltStringBytes = Encoding.UTF8.GetBytes(_strSalt);
  

@@ -12,7 +12,7 @@ using System.Reflection;
 
 namespace SupplamentalCL.Silverlight {
 	public static class Library {
-		public static void Swap<Type>(ref Type a_item1, ref Type a_item2) {
+		public static void Swap<TItem>(ref TItem a_item1, ref TItem a_item2) {
 			var temp = a_item2;
 			a_item2 = a_item1;
 			a_item1 = temp;
@@ -38,8 +38,7 @@ namespace SupplamentalCL.Silverlight {
 				var value = field.GetValue(a_enumType);
 				values.Add(value);
 			}
-			var result = values.ToArray();
-			return result;
+			return values.ToArray();
 		}
 		/// <summary>
 		/// Converts a string into an enumerator.
@@ -129,8 +128,7 @@ namespace SupplamentalCL.Silverlight {
 			// divides to infinity.
 			double a = a_sizBounds.Width / a_sizItem.Width;
 			double b = a_sizBounds.Height / a_sizItem.Height;
-			var result = a < b ? new Size(a_sizItem.Width * a,a_sizItem.Height * a) : new Size(a_sizItem.Width * b,a_sizItem.Height * b);
-			return result;
+			return a < b ? new Size(a_sizItem.Width * a,a_sizItem.Height * a) : new Size(a_sizItem.Width * b,a_sizItem.Height * b);
 		}
 		/// <summary>
 		/// Copies from the input's current position until Read returns 0. Neither stream is

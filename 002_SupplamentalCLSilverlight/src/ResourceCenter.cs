@@ -59,9 +59,6 @@ namespace SupplamentalCL.Silverlight {
 			if (string.IsNullOrWhiteSpace(a_strGroup)) a_strGroup = "Default";
 			var xNs = _languageRoot.GetDefaultNamespace();
 			
-			var qGroups = from qGroup in _languageRoot.Elements(xNs.GetName("Group"))
-			              where (string)qGroup.Attribute("Name") == a_strGroup
-			              select qGroup;
 			var qResource = from qGroup in _languageRoot.Elements(xNs.GetName("Group"))
 			                where (string)qGroup.Attribute("Name") == a_strGroup
 			                from qGroupResource in qGroup.Elements(xNs.GetName("Resource"))
@@ -120,8 +117,8 @@ namespace SupplamentalCL.Silverlight {
 			return new Exception(GetGroupedValue(a_strGroupName, a_strMessageName, a_params));
 		}
 		
-		public Exception CreateException(string a_strGroupName, string a_strMessageName, Exception a_innerExcpetion, params object[] a_params) {
-			return new Exception(GetGroupedValue(a_strGroupName, a_strMessageName, a_params), a_innerExcpetion);
+		public Exception CreateException(string a_strGroupName, string a_strMessageName, Exception a_innerException, params object[] a_params) {
+			return new Exception(GetGroupedValue(a_strGroupName, a_strMessageName, a_params), a_innerException);
 		}
 		
 		[Obsolete("Use GetValue instead!")]

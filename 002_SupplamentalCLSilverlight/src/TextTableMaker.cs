@@ -95,8 +95,7 @@ namespace SupplamentalCL.Silverlight
                         sbValue.Append(strValue.PadLeft(nWidth) + _strColumnSeparator);
                     else
                         sbValue.Append(strValue.PadRight(nWidth) + _strColumnSeparator);
-                    var strLine = "";
-                    sbLine.Append(strLine.PadRight(nWidth, '-') + _strColumnSeparator);
+                    sbLine.Append("".PadRight(nWidth, '-') + _strColumnSeparator);
                 }
                 // Drops the separator after the last column. With no columns, this removes from a
                 // negative index and throws.

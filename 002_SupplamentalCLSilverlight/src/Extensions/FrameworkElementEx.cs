@@ -17,12 +17,12 @@ namespace SupplamentalCL.Silverlight.Extensions
         /// Restarts a shared storyboard on this element: it is stopped first so the new target and
         /// property take effect before Begin runs again.
         /// </summary>
-        public static void BeginAnimation(this FrameworkElement a_this, string a_strProp, Storyboard a_storeboard)
+        public static void BeginAnimation(this FrameworkElement a_this, string a_strProp, Storyboard a_storyboard)
         {
-            a_storeboard.Stop();
-            Storyboard.SetTarget(a_storeboard, a_this);
-            Storyboard.SetTargetProperty(a_storeboard, new PropertyPath(a_strProp));
-            a_storeboard.Begin();
+            a_storyboard.Stop();
+            Storyboard.SetTarget(a_storyboard, a_this);
+            Storyboard.SetTargetProperty(a_storyboard, new PropertyPath(a_strProp));
+            a_storyboard.Begin();
         }
 
         public static void BeginAnimation(this FrameworkElement a_this, string a_strProp, Timeline a_timeline)

@@ -27,7 +27,7 @@ namespace SupplamentalCL.Silverlight.Extensions {
 		public static IDictionary<int,TItem> ToDictionary<TItem,TIdentity>(this IEnumerable<TItem> a_this) where TItem : IIdentified<int> {
 			// ToDictionary throws ArgumentException on duplicate IDs. The TIdentity type parameter
 			// is not used.
-			return a_this.Select(item => item).ToDictionary(item => item.ID);
+			return a_this.ToDictionary(item => item.ID);
 		}
 	}
 

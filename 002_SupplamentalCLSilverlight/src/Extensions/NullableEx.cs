@@ -10,7 +10,7 @@ namespace SupplamentalCL.Silverlight.Extensions
         //
         public static object ToDBNull<TValue>(this Nullable<TValue> a_this) where TValue : struct
         {
-            if (a_this.HasValue && a_this.HasValue) return a_this.Value;
+            if (a_this.HasValue) return a_this.Value;
             else return DBNull.Value;
         }
 

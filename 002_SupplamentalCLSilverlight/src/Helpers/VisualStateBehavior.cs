@@ -31,7 +31,7 @@ namespace SupplamentalCL.Silverlight.Helpers
         [Category("Common Properties")]
         public object Value
         {
-            get { return (object)GetValue(ValueProperty); }
+            get { return GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
         }
 

@@ -173,8 +173,8 @@ namespace SupplamentalCL.Silverlight.Linq
             if (a_sourceSequence == null)
                 throw new ArgumentNullException("a_sourceSequence");
 
-            var a_arr = a_sourceSequence.ToArray();
-            return a_arr.Length > 0 ? a_arr[0] : a_defaultValue;
+            var arr = a_sourceSequence.ToArray();
+            return arr.Length > 0 ? arr[0] : a_defaultValue;
         }
 
         /// <summary>
@@ -223,8 +223,8 @@ namespace SupplamentalCL.Silverlight.Linq
 
         public static bool Shares<TSource>(this IEnumerable<TSource> a_this, IEnumerable<TSource> a_other, IEqualityComparer<TSource> a_comparer)
         {
-            var a_results = a_this.Where(item => a_other.Contains(item, a_comparer));
-            return a_results.Any();
+            var results = a_this.Where(item => a_other.Contains(item, a_comparer));
+            return results.Any();
         }
 
         /// <summary>
@@ -232,12 +232,12 @@ namespace SupplamentalCL.Silverlight.Linq
         /// </summary>
         public static bool Shares<TSource>(this IEnumerable<TSource> a_this, IEnumerable<TSource> a_other)
         {
-            var a_results = a_this
+            var results = a_this
                 .SelectMany(item => a_other, (item, otherItem) => new { item, otherItem })
                 .Where(e => e.item != null && e.item.Equals(e.otherItem))
                 .Select(e => e.item);
 
-            return a_results.Any();
+            return results.Any();
         }
 
         public static ObservableCollection<TSource> ToObservableCollection<TSource>(this IEnumerable<TSource> a_sourceSequence) =>
@@ -269,11 +269,11 @@ namespace SupplamentalCL.Silverlight.Linq
         {
             // The items are removed from a snapshot copy, so the collection can be changed while
             // it is walked.
-            var a_results = a_sourceCollection.ToArray();
+            var results = a_sourceCollection.ToArray();
             
-            for (int i = 0; i < a_results.Length; i++)
+            for (int i = 0; i < results.Length; i++)
             {
-                var item = a_results[i];
+                var item = results[i];
                 
                 if (!a_where(item))
                     continue;
@@ -294,18 +294,18 @@ namespace SupplamentalCL.Silverlight.Linq
         {
             // The sequence is copied first so its length is known and it is read only once, even
             // if it is built from this same collection.
-            var a_arr = a_rangeSequence.ToArray();
-            // a_nLen is fixed before the loop, so removals at the end do not shift which branch
+            var arr = a_rangeSequence.ToArray();
+            // nLen is fixed before the loop, so removals at the end do not shift which branch
             // each index takes.
-            int a_nMaxItems = Math.Max(a_sourceCollection.Count, a_arr.Length), a_nLen = a_sourceCollection.Count;
+            int nMaxItems = Math.Max(a_sourceCollection.Count, arr.Length), nLen = a_sourceCollection.Count;
             
-            for (int i = 0; i < a_nMaxItems; i++)
+            for (int i = 0; i < nMaxItems; i++)
             {
-                if (i < a_nLen && i < a_arr.Length)
-                    a_sourceCollection[i] = a_arr[i];
-                else if (i >= a_nLen && i < a_arr.Length)
-                    a_sourceCollection.Add(a_arr[i]);
-                else if (i < a_nLen && i >= a_arr.Length)
+                if (i < nLen && i < arr.Length)
+                    a_sourceCollection[i] = arr[i];
+                else if (i >= nLen && i < arr.Length)
+                    a_sourceCollection.Add(arr[i]);
+                else if (i < nLen && i >= arr.Length)
                 {
                     if (a_bKeepNullSpaces)
                         a_sourceCollection[i] = default(TSource);

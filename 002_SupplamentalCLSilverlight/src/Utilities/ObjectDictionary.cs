@@ -147,10 +147,6 @@ namespace SupplamentalCL.Silverlight.Utilities
             if (!_dictionary.ContainsKey(a_strName))
                 return a_nDefault;
 
-            // Repeats the check just above; both return the default for a missing name.
-            if (!_dictionary.ContainsKey(a_strName))
-                return a_nDefault;
-
             object objValue = _dictionary[a_strName];
             if (objValue == null)
                 return a_nDefault;

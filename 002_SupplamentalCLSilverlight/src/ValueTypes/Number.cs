@@ -27,7 +27,7 @@ namespace SupplamentalCL.Silverlight.ValueTypes
             get { return (int)_dValue; }
             // Rational is read before the write, so the fraction is kept: 3.25 with Whole set to 7
             // becomes 7.25.
-            set { _dValue = (double)value + this.Rational; }
+            set { _dValue = value + this.Rational; }
         }
 
         public double Rational

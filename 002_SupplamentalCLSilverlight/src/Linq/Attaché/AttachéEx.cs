@@ -12,7 +12,7 @@ namespace SupplamentalCL.Silverlight.Linq.Attaché
         /// <typeparam name="TItem">The reference type of the owner object.</typeparam>
         /// <typeparam name="TProperty">The type of the property.</typeparam>
         /// <param name="a_item">The owner object.</param>
-        /// <param name="a_attaché">The attahcé object.</param>
+        /// <param name="a_attaché">The attaché object.</param>
         /// <param name="a_default">The default value of TProperty.</param>
         /// <returns>The value of the attached property on the owner object.</returns>
         public static TProperty GetAttachéProperty<TItem, TProperty>(this TItem a_item, AttachéScope<TItem, TProperty> a_attaché, TProperty a_default = default(TProperty))
@@ -27,7 +27,7 @@ namespace SupplamentalCL.Silverlight.Linq.Attaché
         /// <typeparam name="TItem">The reference type of the owner object.</typeparam>
         /// <typeparam name="TProperty">The type of the property.</typeparam>
         /// <param name="a_item">The owner object.</param>
-        /// <param name="a_attaché">The attahcé object.</param>
+        /// <param name="a_attaché">The attaché object.</param>
         /// <param name="a_value">The value to be applied to the property.</param>
         public static void SetAttachéProperty<TItem, TProperty>(this TItem a_item, AttachéScope<TItem, TProperty> a_attaché, TProperty a_value)
         {
@@ -41,11 +41,11 @@ namespace SupplamentalCL.Silverlight.Linq.Attaché
         /// <typeparam name="TItem">The reference type of the owner object.</typeparam>
         /// <typeparam name="TProperty">The type of the property.</typeparam>
         /// <param name="a_item">The owner object.</param>
-        /// <param name="a_attaché">The attahcé object.</param>
+        /// <param name="a_attaché">The attaché object.</param>
         public static void ClearAttachéProperty<TItem, TProperty>(this TItem a_item, AttachéScope<TItem, TProperty> a_attaché)
         {
             // Has no effect if the item has no value stored.
-            a_attaché.ClearPropertValue(a_item);
+            a_attaché.ClearPropertyValue(a_item);
         }
     }
 }

@@ -43,7 +43,7 @@ using System.Collections.Generic;
         /// Clears the attached property of the owner object.
         /// </summary>
         /// <param name="a_item">The owner object.</param>
-        public void ClearPropertValue(TItem a_item)
+        public void ClearPropertyValue(TItem a_item)
         {
             // Remove returns false and changes nothing when the item is absent.
             _dicAttachedProperties.Remove(a_item);

@@ -193,7 +193,6 @@ namespace SupplamentalCL.Silverlight.Practices.Controls
 				// visual tree is used.
 				comboBox = VisualTreeEnumeration.Descendents(e.EditingElement
 						 ).OfType<ComboBox>(
-						 ).Cast<ComboBox>(
 						 ).Where(element => element.Visibility == Visibility.Visible && element.IsEnabled == true
 						 ).FirstOrDefault();
 			}

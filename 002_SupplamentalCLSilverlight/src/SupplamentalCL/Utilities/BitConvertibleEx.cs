@@ -15,8 +15,8 @@ namespace SupplamentalCL.Utilities
         {
             // The stream is left open by the writer's disposal order only long enough for ToArray,
             // which still works after the writer closes it.
-            System.IO.MemoryStream souce = new System.IO.MemoryStream();
-            using (System.IO.BinaryWriter binary = new System.IO.BinaryWriter(souce))
+            System.IO.MemoryStream source = new System.IO.MemoryStream();
+            using (System.IO.BinaryWriter binary = new System.IO.BinaryWriter(source))
             {
                 // Count() enumerates the sequence once here and again in the loop, so the source
                 // must yield the same items both times.
@@ -28,7 +28,7 @@ namespace SupplamentalCL.Utilities
                     binary.Write(bytes);
                 }
             }
-            return souce.ToArray();
+            return source.ToArray();
         }
 
         /// <summary>
