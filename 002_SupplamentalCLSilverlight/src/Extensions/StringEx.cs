@@ -70,10 +70,9 @@ namespace SupplamentalCL.Silverlight.Extensions
         public static String Left(this String a_strThis, Int32 a_nLength)
         {
             String strResult = a_strThis;
-            Int32 nLocalLength = a_nLength;
-            if (nLocalLength < 0)
+            if (a_nLength < 0)
                 strResult = "";
-            else if (strResult.Length > nLocalLength)
+            else if (strResult.Length > a_nLength)
                 strResult = strResult.Substring(0, a_nLength);
             return strResult;
         }

@@ -187,7 +187,7 @@ namespace SupplamentalCL.Silverlight.Linq
                 throw new ArgumentNullException("a_sourceSequence");
 
             var x = a_sourceSequence.SingleOrDefault();
-            return object.Equals(x, default(TSource)) == true ? a_defaultValue : x;
+            return object.Equals(x, default(TSource)) ? a_defaultValue : x;
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace SupplamentalCL.Silverlight.Practices
 					RaiseCanExecuteChanged();
 					return;
 				}
-				_execute(a_parameter.ToGenericResult<TParam>());
+				_execute(param);
 			}
 		}
 

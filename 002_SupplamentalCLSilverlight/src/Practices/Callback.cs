@@ -111,7 +111,7 @@ namespace SupplamentalCL.Silverlight.Practices
         /// <summary>
         /// Lock object guarding the pending count and the called-back flag.
         /// </summary>
-        protected object l_nParallelIndex = new object();
+        protected object _parallelIndexLock = new object();
         protected int _nParallelIndex = 0;
         protected bool _bCalledBack = false;
         protected bool _bTraceOn = false;
@@ -146,7 +146,7 @@ namespace SupplamentalCL.Silverlight.Practices
         /// </summary>
         public ScopeAction BeginParallel()
         {
-            lock(l_nParallelIndex)
+            lock(_parallelIndexLock)
             {
                 _nParallelIndex++;
                 if (_bTraceOn)
@@ -159,7 +159,7 @@ namespace SupplamentalCL.Silverlight.Practices
 
         private void EndParallel()
         {
-            lock (l_nParallelIndex)
+            lock (_parallelIndexLock)
             {
                 _nParallelIndex--;
                 if (_bTraceOn)
@@ -220,7 +220,7 @@ namespace SupplamentalCL.Silverlight.Practices
         /// </summary>
         public CallbackFrame ToParallel()
         {
-            lock (l_nParallelIndex)
+            lock (_parallelIndexLock)
             {
                 _nParallelIndex++;
                 if (_bTraceOn)
@@ -237,7 +237,7 @@ namespace SupplamentalCL.Silverlight.Practices
         /// </summary>
         public override void DoCallback()
         {
-            lock (l_nParallelIndex)
+            lock (_parallelIndexLock)
             {
                 if (_bCalledBack)
                     return;
@@ -332,7 +332,7 @@ namespace SupplamentalCL.Silverlight.Practices
 
         public CallbackFrame<TPayload> ToParallel()
         {
-            lock (l_nParallelIndex)
+            lock (_parallelIndexLock)
             {
                 _nParallelIndex++;
                 if (_bTraceOn)
@@ -348,7 +348,7 @@ namespace SupplamentalCL.Silverlight.Practices
         /// </summary>
         public override void DoCallback()
         {
-            lock (l_nParallelIndex)
+            lock (_parallelIndexLock)
             {
                 if (_bCalledBack)
                     return;
@@ -378,7 +378,7 @@ namespace SupplamentalCL.Silverlight.Practices
         [DebuggerStepThrough]
         public override void DoCallback(object a_payload)
         {
-            lock (l_nParallelIndex)
+            lock (_parallelIndexLock)
             {
                 _nParallelIndex--;
                 if (_bTraceOn)
@@ -416,7 +416,7 @@ namespace SupplamentalCL.Silverlight.Practices
         [DebuggerStepThrough]
         public void DoCallback(TPayload a_payload)
         {
-            lock (l_nParallelIndex)
+            lock (_parallelIndexLock)
             {
                 // Later completions after firing are ignored.
                 if (_bCalledBack)

@@ -31,12 +31,8 @@ using System.Collections.Generic;
         /// <param name="a_value">The value to be applied to the property.</param>
         public void SetPropertyValue(TItem a_item, TProperty a_value)
         {
-            // Both branches assign through the indexer, which adds or replaces the value, so a
-            // duplicate item simply overwrites.
-            if (_dicAttachedProperties.ContainsKey(a_item))
-                _dicAttachedProperties[a_item] = a_value;
-            else
-                _dicAttachedProperties[a_item] = a_value;
+            // The indexer adds or replaces the value, so a duplicate item simply overwrites.
+            _dicAttachedProperties[a_item] = a_value;
         }
 
         /// <summary>

@@ -117,8 +117,7 @@ namespace SupplamentalCL.Utilities
             {
                 using (System.IO.BinaryReader binary = new System.IO.BinaryReader(source))
                 {
-                    int count = binary.ReadInt32();
-                    return count;
+                    return binary.ReadInt32();
                 }
             }
         }
