@@ -41,8 +41,7 @@ namespace IxreDor.Models.Items
 
          var gameDataProviders =
              gameDataResourceNames.SelectMany(strResourceName => AssemblyGameDataProvider
-                                                   .FromAssemblyResource(a_assembly, strResourceName)
-                                                   .Cast<IGameDataProvider>(),
+                                                   .FromAssemblyResource(a_assembly, strResourceName),
                                               (strResourceName, gameDataProvider) => gameDataProvider)
                                   .ToArray();
 
