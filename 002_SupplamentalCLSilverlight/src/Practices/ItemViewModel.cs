@@ -219,9 +219,9 @@ namespace SupplamentalCL.Silverlight.Practices
         /// <returns>A constructed SingleSelectionContext object.</returns>
         public static SingleSelectionContext CreateSingleSelectionContext<TSource>(this IEnumerable<ItemViewModel<TSource>> a_this)
         {
-            // Cast gives the shared helper an ISelectable view without copying the wrappers, so
-            // selection changes act on the same objects.
-            return Extensions.SelectableEx.CreateSingleSelectionContext(a_this.Cast<Interfaces.ISelectable>());
+            // The wrappers are handed on as ISelectable without copying them, so selection changes
+            // act on the same objects.
+            return Extensions.SelectableEx.CreateSingleSelectionContext(a_this);
         }
 
         /// <summary>Creates a multiselect selection context for the target collection.</summary>
@@ -230,7 +230,7 @@ namespace SupplamentalCL.Silverlight.Practices
         /// <returns>A constructed MultiSelectionContext object.</returns>
         public static MultiSelectionContext CreateMultiSelectionContext<TSource>(this IEnumerable<ItemViewModel<TSource>> a_this)
         {
-            return Extensions.SelectableEx.CreateMultiSelectionContext(a_this.Cast<Interfaces.ISelectable>());
+            return Extensions.SelectableEx.CreateMultiSelectionContext(a_this);
         }
 
         /// <summary>Registers a command callback with all ItemViewModel objects in an enumerable.</summary>
