@@ -61,20 +61,10 @@ namespace SupplamentalCL.Silverlight.Practices
             // Validate the property name in debug builds.
             ValidatePropertyName(a_strPropertyName);
 
+            // The handler invoked here includes this object's own OnPropertyChanged subscription.
             // An exception thrown by any handler reaches the caller, and HasInvalidContent is not
             // raised for this change.
-            try
-            {
-                // The handler invoked here includes this object's own OnPropertyChanged
-                // subscription, so derived overrides run inside this try block as well.
-                if (this.PropertyChanged != null) this.PropertyChanged(this, new PropertyChangedEventArgs(a_strPropertyName));
-            }
-            catch (Exception)
-            {
-                // Rethrowing here skips the follow-up HasInvalidContent notification for this
-                // change.
-                throw;
-            }
+            if (this.PropertyChanged != null) this.PropertyChanged(this, new PropertyChangedEventArgs(a_strPropertyName));
 
             // Raise change also for Has Invalid Content if available
             if(a_strPropertyName!= "HasInvalidContent")
